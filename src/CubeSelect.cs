@@ -1,0 +1,50 @@
+using UnityEngine;
+using HedgehogTeam.EasyTouch;
+
+public class CubeSelect : MonoBehaviour {
+
+	private GameObject cube;
+
+	#region Subscribe Events
+	void OnEnable()
+    {
+        // Unsubscribed in OnDestroy, so the static event does not keep calling a destroyed object.
+        EasyTouch.On_SimpleTap += On_SimpleTap;
+    }
+	
+    void OnDestroy()
+    {
+        EasyTouch.On_SimpleTap -= On_SimpleTap;
+
+    }
+	#endregion
+
+	void Start(){
+		cube = null;
+	}
+
+
+	private void On_SimpleTap(Gesture gesture)
+	{
+		// Only an object named exactly "Cube" is selected.
+		if ( gesture.pickedObject != null && gesture.pickedObject.name == "Cube"){
+
+			// The previous cube is recoloured first, so at most one cube is red.
+			ResteColor();
+			cube = gesture.pickedObject;
+			cube.GetComponent<Renderer>().material.color = Color.red;
+
+		}
+	}
+
+
+	private void ResteColor(){
+        if (cube != null)
+        {
+            // Reading .material gives each renderer its own material copy, so only this cube
+            // changes colour.
+            cube.GetComponent<Renderer>().material.color = new Color(60f / 255f, 143f / 255f, 201f / 255f);
+        }	
+	}
+
+}

@@ -1,0 +1,57 @@
+using PathologicalGames;
+using Timers;
+using UnityEngine;
+
+/// <summary>
+/// Enemy shot: removed when it leaves the camera view or hits the hero.
+/// </summary>
+public class XR_EnemyPaoDanCol : MonoBehaviour
+{
+	private Timer timer;
+
+	private Vector3 pos;
+
+	private void Start()
+	{
+	}
+
+	private void OnEnable()
+	{
+		// Clears leftover motion before EnemyFire applies force, so a reused shot does not carry
+		// its old velocity.
+		GetComponent<Rigidbody>().Sleep();
+		timer = TimersManager.Instance.SetLoopableTimer(this, 1f, delegate
+		{
+			IsXiangJi();
+		});
+	}
+
+	private void IsXiangJi()
+	{
+		// Viewport coordinates run 0 to 1 on screen; anything outside counts as off camera. This
+		// is checked once per second.
+		pos = Camera.main.WorldToViewportPoint(base.transform.position);
+		if (pos.x < 0f || pos.x > 1f || pos.y < 0f || pos.y > 1f)
+		{
+			base.transform.SetParent(PoolManager.Pools["ObjPool"].transform);
+			PoolManager.Pools["ObjPool"].Despawn(base.transform);
+		}
+	}
+
+	private void Update()
+	{
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (other.tag == "Player")
+		{
+			PoolManager.Pools["ObjPool"].Despawn(base.transform);
+		}
+		else if (other.tag == "P")
+		{
+			PoolManager.Pools["ObjPool"].Despawn(base.transform);
+			other.transform.parent.GetComponent<XR_NewPlayerCol>().EnemyPaoDanAttack(base.transform.position);
+		}
+	}
+}
