@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using lygame;
 using Pellavan;
 using welvabex;
 using UnityEngine.SceneManagement;

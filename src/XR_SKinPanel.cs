@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using lygame;
 using Pellavan;
 using DG.Tweening;
 using welvabex;

@@ -1,0 +1,4 @@
+public enum EnemyStatus
+{
+    idle, walk, attacked, death
+}

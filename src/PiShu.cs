@@ -1,0 +1,4 @@
+public enum PiShu
+{
+    diyi, dier, disan
+}

@@ -1,0 +1,4 @@
+public enum PlayerState
+{
+    walk, tumble, die
+}

@@ -1,0 +1,4 @@
+public enum RedTypes
+{
+    newPeopleRed, xjRed, xyRed
+}

@@ -1,0 +1,4 @@
+public enum XianJing
+{
+    Quantao, Shitou, Tanchuang
+}
