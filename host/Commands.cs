@@ -49,13 +49,15 @@ public static class Commands
         output.WriteLine("scene: " + Engine.CurrentScene + "  time: " + Time.time.ToString("F1") + "  timeScale: " + Time.timeScale);
         var canvas = GameObject.Find("Canvas");
         if (canvas != null)
-            output.WriteLine("panels: " + string.Join(", ", canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
+            foreach (Transform panel in canvas.transform)
+                if (panel.gameObject.activeSelf)
+                    output.WriteLine("panel " + panel.name + ": " + string.Join(" ", panel.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
             output.WriteLine("  " + PathOf(text.transform) + " = " + text.text);
         output.WriteLine("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Select(b => PathOf(b.transform))));
         var game = UnityEngine.Object.FindObjectOfType<XR_GameCol>();
         if (game != null && game.Player)
             output.WriteLine("hero: " + game.Player.name + " at " + game.Player.transform.position + "  playing: " + game.isPlaying
-                + "  enemies left: " + (game.enemys1.Count + game.enemys2.Count + game.enemys3.Count));
+                + "  enemies: " + string.Join(" ", game.enemys1.Concat(game.enemys2).Concat(game.enemys3).Select(e => e.transform.position)));
     }
 }

@@ -200,11 +200,11 @@ public static class Scenes
     /// <summary>Levels 1-10: one arena and one wave.</summary>
     static void BuildSmallLevel(int n)
     {
-        Arena(-5, 35);
+        Arena(-5, 16);
         Formation("BoShu_1", PiShu.diyi, n - 1, 12);
-        Gold("Gold1", 16);
+        Gold("Gold1", 13);
         Pickups();
-        Exit(22);
+        Exit(14);
     }
 
     /// <summary>LV1..LV30 (levels 11-40): areas 2 and 3 opened by the bridge markers, or, for every
@@ -229,15 +229,15 @@ public static class Scenes
         Gold("Gold1", 16);
         Gold("Gold2", 40);
         Gold("Gold3", 65);
-        Box(Obj("QiaoTri2", null, 0, 0, 22, "QiaoTri2"), 30, 2, 1, true, 1);
-        Box(Obj("QiaoTri3", null, 0, 0, 47, "QiaoTri3"), 30, 2, 1, true, 1);
+        Box(Obj("QiaoTri2", null, 0, 0, 22, "QiaoTri2"), 14, 2, 1, true, 1);
+        Box(Obj("QiaoTri3", null, 0, 0, 47, "QiaoTri3"), 14, 2, 1, true, 1);
         Pickups();
         Exit(70);
     }
 
     static void Arena(float fromZ, float toZ)
     {
-        Box(Obj("Ground", null, 0, -0.5f, (fromZ + toZ) / 2), 30, 1, toZ - fromZ);
+        Box(Obj("Ground", null, 0, -0.5f, (fromZ + toZ) / 2), 14, 1, toZ - fromZ);
         Obj("PlayerPos");
         Add<Camera>(Obj("Main Camera", tag: "MainCamera"));
         Add<SpawnPool>(Obj("ObjPool"), p => { p.poolName = "ObjPool"; p.prefabs.AddRange(Assets.LevelPrefabs); });
@@ -268,10 +268,10 @@ public static class Scenes
     /// <summary>The red packet, the box and the three traps, each with its floor button.</summary>
     static void Pickups()
     {
-        Box(Obj("HB", null, 5, 0, 5, "HB"), 1, 1, 1, true, 0.5f);
-        Box(Obj("Box", null, -5, 0, 5, "Box"), 1, 1, 1, true, 0.5f);
-        Trap(XianJing.Quantao, 10, 4, t => { Children(t, "base", "ring"); Obj("swing", t, 0, 1, 0); });
-        Trap(XianJing.Shitou, -10, 4, t =>
+        Box(Obj("HB", null, -4, 0, 8, "HB"), 1, 1, 1, true, 0.5f);
+        Box(Obj("Box", null, 0, 0, 5, "Box"), 1, 1, 1, true, 0.5f);
+        Trap(XianJing.Quantao, 4, 4, t => { Children(t, "base", "ring"); Obj("swing", t, 0, 1, 0); });
+        Trap(XianJing.Shitou, -4, 4, t =>
         {
             Obj("base", t);
             Box(Obj("holder", t, 0, 5, 0), 3, 0.5f, 3);
@@ -281,7 +281,7 @@ public static class Scenes
             Box(rock, 2, 2, 2, cy: 1);
             Add<XR_LuoShiCol>(rock);
         });
-        Trap(XianJing.Tanchuang, 10, 14, t =>
+        Trap(XianJing.Tanchuang, 4, 14, t =>
         {
             Obj("base", t);
             var board = Obj("board", t, 0, 0.1f, 0);

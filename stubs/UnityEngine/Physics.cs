@@ -92,7 +92,7 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         /// <summary>Deceleration of a body sliding on the ground, as by friction.</summary>
-        public static float friction = 6f;
+        public static float friction = 2f;
         const float Touch = 0.01f;
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
