@@ -249,6 +249,10 @@ public class EnemyCol : MonoBehaviour
 					{
 						goldItem.gameObject.SetActive(value: true);
 					}
+					foreach (GameObject boShuObj in XR_GameCol.Instance.BoShu2)
+					{
+						boShuObj.GetComponent<XR_ZhenXingCol>().CreateEnemy();
+					}
 				}
 				break;
 			case 2:

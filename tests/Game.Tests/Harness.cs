@@ -67,3 +67,24 @@ public static class Harness
     public static XR_GameCol Game => UnityEngine.Object.FindObjectOfType<XR_GameCol>();
     public static GameObject Hero => Game.Player;
 }
+
+public static class Play
+{
+    public static Vector3 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+
+    /// <summary>Drags upward from the screen's middle for the given time, then releases (which fires).</summary>
+    public static string WalkForward(float seconds) =>
+        Harness.Run("down 540 900", "move 540 1000", "wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture), "up");
+
+    public static string Tap(Vector3 screen) =>
+        Harness.Run(FormattableString.Invariant($"down {screen.x} {screen.y}"), "up");
+
+    /// <summary>Stands in for a push that throws the enemy off the arena's side.</summary>
+    public static void KnockOff(GameObject enemy) => enemy.transform.position = new Vector3(20, 0, enemy.transform.position.z);
+
+    public static void PlaceEnemies(float z)
+    {
+        var enemies = Harness.Game.enemys1;
+        for (int i = 0; i < enemies.Count; i++) enemies[i].transform.position = new Vector3(i - 1, 0, z);
+    }
+}
