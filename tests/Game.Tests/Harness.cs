@@ -53,7 +53,7 @@ public static class Harness
     public static void Play(Action<XR_GameData> edit = null, bool redPacketsOn = false)
     {
         Boot(edit, redPacketsOn);
-        Run("click Canvas/MainPanel/startBtn");
+        Run("click Canvas/MainPanel/startBtn", "wait 0.4");
     }
 
     public static string Run(params string[] commands)
