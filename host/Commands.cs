@@ -55,6 +55,10 @@ public static class Commands
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
             output.WriteLine("  " + PathOf(text.transform) + " = " + text.text);
         output.WriteLine("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Select(b => PathOf(b.transform))));
+        foreach (var r in UnityEngine.Object.FindObjectsOfType<MeshRenderer>())
+            output.WriteLine("  " + r.name + " at " + r.transform.position + " layer " + r.gameObject.layer + " colour " + r.sharedMaterial.color);
+        var traps = UnityEngine.Object.FindObjectsOfType<XR_XianJingCol>();
+        if (traps.Length > 0) output.WriteLine("traps: " + string.Join(" ", traps.Select(t => t.name + (t.isAttack ? " firing" : " ready"))));
         var game = UnityEngine.Object.FindObjectOfType<XR_GameCol>();
         if (game != null && game.Player)
             output.WriteLine("hero: " + game.Player.name + " at " + game.Player.transform.position + "  playing: " + game.isPlaying

@@ -207,7 +207,7 @@ public static class Scenes
         Exit(14);
     }
 
-    /// <summary>LV1..LV30 (levels 11-40): areas 2 and 3 opened by the bridge markers, or, for every
+    /// <summary>LV1..LV30 (levels 11-40): areas 2 and 3 across bridges, opened by the bridge markers, or, for every
     /// third one, a big level whose waves 2 and 3 come in one arena.</summary>
     static void BuildLevel(int n)
     {
@@ -222,13 +222,17 @@ public static class Scenes
             Exit(30);
             return;
         }
-        Arena(-5, 75);
+        Arena(-5, 16);
+        Ground(3, 16, 25);
+        Ground(14, 25, 41);
+        Ground(3, 41, 50);
+        Ground(14, 50, 75);
         Formation("BoShu_1", PiShu.diyi, n, 12);
-        Formation("BoShu_1", PiShu.dier, n + 1, 35);
-        Formation("BoShu_1", PiShu.disan, n + 2, 60);
-        Gold("Gold1", 16);
-        Gold("Gold2", 40);
-        Gold("Gold3", 65);
+        Formation("BoShu_1", PiShu.dier, n + 1, 37);
+        Formation("BoShu_1", PiShu.disan, n + 2, 62);
+        Gold("Gold1", 14);
+        Gold("Gold2", 39);
+        Gold("Gold3", 64);
         Box(Obj("QiaoTri2", null, 0, 0, 22, "QiaoTri2"), 14, 2, 1, true, 1);
         Box(Obj("QiaoTri3", null, 0, 0, 47, "QiaoTri3"), 14, 2, 1, true, 1);
         Pickups();
@@ -237,11 +241,13 @@ public static class Scenes
 
     static void Arena(float fromZ, float toZ)
     {
-        Box(Obj("Ground", null, 0, -0.5f, (fromZ + toZ) / 2), 14, 1, toZ - fromZ);
+        Ground(14, fromZ, toZ);
         Obj("PlayerPos");
         Add<Camera>(Obj("Main Camera", tag: "MainCamera"));
         Add<SpawnPool>(Obj("ObjPool"), p => { p.poolName = "ObjPool"; p.prefabs.AddRange(Assets.LevelPrefabs); });
     }
+
+    static void Ground(float width, float fromZ, float toZ) => Box(Obj("Ground", null, 0, -0.5f, (fromZ + toZ) / 2), width, 1, toZ - fromZ);
 
     static void Formation(string tag, PiShu wave, int kind, float z)
     {

@@ -175,16 +175,18 @@ namespace UnityEngine
         static void Move(Rigidbody body, float dt, List<Collider> ground)
         {
             Transform t = body.transform;
+            var own = t.gameObject.GetComponents<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
+            float Bottom() => own.Count > 0 ? own.Min(c => c.Bounds().min.y) : t.position.y;
+            float before = Bottom();
             if (body.useGravity) body.velocity += gravity * dt;
             t.position += body.velocity * dt;
-            var own = t.gameObject.GetComponents<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
-            float bottom = own.Count > 0 ? own.Min(c => c.Bounds().min.y) : t.position.y;
+            float bottom = Bottom();
             Vector3 p = t.position;
             foreach (var g in ground)
             {
                 var (min, max) = g.Bounds();
                 if (p.x < min.x || p.x > max.x || p.z < min.z || p.z > max.z) continue;
-                if (body.velocity.y > 0 || bottom > max.y + Touch || bottom < max.y - 0.5f) continue;
+                if (body.velocity.y > 0 || bottom > max.y + Touch || before < max.y - 0.5f) continue;
                 t.position += new Vector3(0, max.y - bottom, 0);
                 body.velocity.y = 0;
                 Vector3 flat = new Vector3(body.velocity.x, 0, body.velocity.z);
