@@ -9,10 +9,10 @@ namespace Timers
     /// </summary>
     public class Timer
     {
-        public Object owner;
-        public float interval;
-        public float nextTime;
-        public bool loop;
+        internal Object owner;
+        internal float interval;
+        internal float nextTime;
+        internal bool loop;
         private UnityAction action;
 
         public Timer(Object owner, float interval, bool loop, UnityAction action)

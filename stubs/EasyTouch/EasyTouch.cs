@@ -29,9 +29,7 @@ namespace HedgehogTeam.EasyTouch
         public static void AddCamera(Camera cam, bool guiCam = false) { if (!cameras.Contains(cam)) cameras.Add(cam); }
         public static void RemoveCamera(Camera cam) => cameras.Remove(cam);
         public static void SetEnableAutoSelect(bool enable) => autoSelect = enable;
-        public static bool GetEnableAutoSelect() => autoSelect;
         public static void SetAutoUpdatePickedObject(bool value) => autoUpdate = value;
-        public static bool GetAutoUpdatePickedObject() => autoUpdate;
         public static LayerMask Get3DPickableLayer() => pickable;
         public static void Set3DPickableLayer(LayerMask mask) => pickable = mask;
 

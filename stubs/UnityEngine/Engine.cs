@@ -355,7 +355,6 @@ namespace UnityEngine
         public static void QueueMove(float x, float y) => pending.Enqueue(() => mousePosition = new Vector3(x, y, 0));
         public static void QueueUp(int button = 0) => pending.Enqueue(() => { held[button] = false; up[button] = true; });
         public static void QueueKey(KeyCode k) => pending.Enqueue(() => keysDown.Add(k));
-        public static bool HasPending => pending.Count > 0;
 
         internal static void BeginFrame() { if (pending.Count > 0) pending.Dequeue()(); }
         internal static void EndFrame() { Array.Clear(down, 0, 3); Array.Clear(up, 0, 3); keysDown.Clear(); }

@@ -45,7 +45,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1;
         public bool useGravity = true;
-        public bool isKinematic;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -75,7 +74,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Rigidbody rigidbody;
-        public Vector3 relativeVelocity;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
     }
@@ -150,7 +148,7 @@ namespace UnityEngine
         {
             var colliders = AllColliders();
             var ground = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
-            foreach (var body in colliders.Select(c => c.attachedRigidbody).Where(r => r != null && !r.isKinematic).Distinct().ToList())
+            foreach (var body in colliders.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct().ToList())
                 Move(body, dt, ground);
             foreach (var agent in Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AI.NavMeshAgent>()).Where(a => a != null && a.enabled).ToList())
                 agent.Walk(dt);
@@ -224,7 +222,6 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
         public Vector3 destination;
         bool hasPath;
 
@@ -241,7 +238,7 @@ namespace UnityEngine.AI
         {
             if (!hasPath) return;
             Vector3 p = transform.position, to = new Vector3(destination.x, p.y, destination.z);
-            if (Vector3.Distance(p, to) <= Math.Max(stoppingDistance, 0.05f)) { hasPath = false; return; }
+            if (Vector3.Distance(p, to) <= 0.05f) { hasPath = false; return; }
             transform.rotation = Quaternion.LookRotation(to - p);
             transform.position = Vector3.MoveTowards(p, to, speed * dt);
         }

@@ -87,27 +87,24 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool isPlaying { get; private set; }
         /// <summary>The stand-in's record of what was played, for the host and tests.</summary>
         public List<string> played = new List<string>();
-        public void Play() { isPlaying = true; played.Add(clip?.name); }
+        public void Play() => played.Add(clip?.name);
         public void PlayOneShot(AudioClip c, float volumeScale = 1)
         {
             if (c == null) { Debug.LogWarning("PlayOneShot was called with a null AudioClip."); return; }
             played.Add(c.name);
         }
-        internal override void OnCloned() { isPlaying = false; played = new List<string>(); }
+        internal override void OnCloned() => played = new List<string>();
     }
 
     public class Animator : Behaviour
     {
-        /// <summary>The stand-in's record: triggers, bool changes and states played, in order.</summary>
+        /// <summary>The stand-in's record: triggers, bools set and states played, in order.</summary>
         public List<string> calls = new List<string>();
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetTrigger(string name) => calls.Add("trigger " + name);
-        public void SetBool(string name, bool value) { bools[name] = value; calls.Add("bool " + name + "=" + value); }
-        public bool GetBool(string name) => bools.TryGetValue(name, out var b) && b;
+        public void SetBool(string name, bool value) => calls.Add("bool " + name + "=" + value);
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => calls.Add("play " + stateName);
-        internal override void OnCloned() { calls = new List<string>(); bools = new Dictionary<string, bool>(); }
+        internal override void OnCloned() => calls = new List<string>();
     }
 }

@@ -22,7 +22,7 @@ public class EnemyTests
         Assert.Equal(EnemyStatus.attacked, Enemy(1).currentStatu);
         Harness.Run("wait 3");
         Assert.Equal(EnemyStatus.attacked, Enemy(1).currentStatu);
-        Assert.False(Enemy(1).GetComponent<Animator>().GetBool("isAttackedByMove"));
+        Assert.Equal("bool isAttackedByMove=False", Enemy(1).GetComponent<Animator>().calls.Last());
         Harness.Run("wait 0.3");
         Assert.Equal(EnemyStatus.walk, Enemy(1).currentStatu);
     }
