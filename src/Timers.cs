@@ -31,7 +31,8 @@ namespace Timers
     }
 
     /// <summary>
-    /// Ticks the timers on scaled time; a timer whose owner is destroyed is dropped.
+    /// Ticks the timers on scaled time; a timer whose owner is destroyed is dropped. It outlives
+    /// scene loads, as the timers of the kept UI do.
     /// </summary>
     public class TimersManager : MonoSingleton<TimersManager>
     {
@@ -39,6 +40,7 @@ namespace Timers
 
         protected override void Init()
         {
+            DontDestroyOnLoad(gameObject);
         }
 
         protected override void UnInit()
