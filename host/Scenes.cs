@@ -207,8 +207,8 @@ public static class Scenes
         Exit(14);
     }
 
-    /// <summary>LV1..LV30 (levels 11-40): areas 2 and 3 across bridges, opened by the bridge markers, or, for every
-    /// third one, a big level whose waves 2 and 3 come in one arena.</summary>
+    /// <summary>LV1..LV30 (levels 11-40): areas 2 and 3 across bridges, opened by the bridge
+    /// markers, or, for every third one, a big level whose waves 2 and 3 come in one arena.</summary>
     static void BuildLevel(int n)
     {
         if (n % 3 == 0)
