@@ -288,7 +288,7 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds w: { float at = Time.time + w.seconds; return () => Time.time >= at; }
-                case WaitForSecondsRealtime w: { float at = Time.realtimeSinceStartup + w.seconds; return () => Time.realtimeSinceStartup >= at; }
+                case WaitForSecondsRealtime w: { float at = Time.unscaledTime + w.seconds; return () => Time.unscaledTime >= at; }
                 case WWW www: return () => www.isDone;
                 case Coroutine other: return () => other.stopped;
                 default: return () => true;
@@ -314,7 +314,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime => Engine.FrameTime;
         public static float timeScale = 1;
         public static int frameCount { get; private set; }

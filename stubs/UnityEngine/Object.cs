@@ -195,11 +195,11 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo mi = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            MethodInfo mi = Engine.FindMethod(GetType(), methodName, 0);
             if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Engine.StartCoroutine(this, (IEnumerator)mi.Invoke(this, value == null ? null : new[] { value }), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)mi.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName)
         {

@@ -147,15 +147,15 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = AllColliders();
-            var ground = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
-            foreach (var body in colliders.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct().ToList())
+            var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
+            var ground = colliders.Where(c => !c.isTrigger && bodies[c] == null).ToList();
+            foreach (var body in bodies.Values.Where(r => r != null).Distinct().ToList())
                 Move(body, dt, ground);
             foreach (var agent in Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AI.NavMeshAgent>()).Where(a => a != null && a.enabled).ToList())
                 agent.Walk(dt);
 
             var now = new HashSet<(Collider, Collider)>();
             var bounds = colliders.ToDictionary(c => c, c => c.Bounds());
-            var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
