@@ -97,7 +97,7 @@ public class XR_GameLoder : MonoBehaviour {
         {
             if (gameData.currentLv - 10 > 30)
             {
-                int a = 12+(gameData.currentLv - 10) % 30;
+                int a = 12+(gameData.currentLv - 10) % 15;
                 SceneManager.LoadScene("LV"+a);
             }
             else
@@ -121,7 +121,16 @@ public class XR_GameLoder : MonoBehaviour {
         else
         {
 
-            var result = JsonConvert.DeserializeObject<ResultObj>(getData.text);
+            // A body that is not the switch's JSON counts as an unknown answer: red packets off.
+            var result = new ResultObj();
+            try
+            {
+                result = JsonConvert.DeserializeObject<ResultObj>(getData.text);
+            }
+            catch (JsonException e)
+            {
+                Debug.Log(e.Message);
+            }
 
             Debug.Log(result.data);
 

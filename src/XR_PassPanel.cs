@@ -202,7 +202,8 @@ public class XR_PassPanel : MonoBehaviour
         this.gameObject.SetActive(false);
 
         // Levels 1–10 load "LV_n". Levels 11–40 load "LV1" to "LV30". Above 40, scenes cycle from
-        // "LV12": level 41 loads LV13, and level 70 loads LV12.
+        // "LV12" to "LV26", fifteen scenes, so every third one stays a big level: level 41 loads
+        // LV13, level 59 loads LV16, and level 70 loads LV12.
         if (data.currentLv <= 10)
         {
             SceneManager.LoadScene("LV_" + data.currentLv);
@@ -211,7 +212,7 @@ public class XR_PassPanel : MonoBehaviour
         {
             if ((data.currentLv - 10) > 30)
             {
-                int currentLV = 12 + (data.currentLv - 10) % 30;
+                int currentLV = 12 + (data.currentLv - 10) % 15;
                 SceneManager.LoadScene("LV" + currentLV);
             }
             else

@@ -116,4 +116,13 @@ public class PanelTests
         Assert.True(Harness.Find("Canvas/WeaponPanel"));
         Assert.False(Harness.Find("Canvas/PassPanel"));
     }
+
+    [Fact]
+    public void NextLevelPastFortyCyclesThroughTheBuiltScenes()
+    {
+        Harness.Play(d => d.currentLv = 58);
+        Harness.Game.PassLv();
+        Harness.Run("wait 0.1", "click Canvas/PassPanel/nextGameBtn", "wait 0.1");
+        Assert.Equal("LV16", Engine.CurrentScene);
+    }
 }

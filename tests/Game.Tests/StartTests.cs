@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using lygame;
 using UnityEngine;
@@ -25,6 +27,7 @@ public class StartTests
     [InlineData(11, "LV1")]
     [InlineData(40, "LV30")]
     [InlineData(41, "LV13")]
+    [InlineData(59, "LV16")]
     [InlineData(70, "LV12")]
     public void LevelMapsToItsScene(int level, string scene)
     {
@@ -39,6 +42,21 @@ public class StartTests
         Assert.False(XR_GameLoder.isOpenRedPacket);
         Assert.False(Harness.Data.isOpenRedPacket);
         Assert.False(Harness.Find("Canvas/RedPacketPanel"));
+        Assert.False(Harness.Find("Canvas/MainPanel/btnTX"));
+        Assert.Equal("LV_1", Engine.CurrentScene);
+    }
+
+    [Fact]
+    public void SwitchAnswerThatIsNotJsonLeavesRedPacketsOffAndLoadsTheLevel()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-switch-busy-" + Environment.ProcessId);
+        Directory.CreateDirectory(Path.Combine(folder, "api"));
+        File.WriteAllText(Path.Combine(folder, "api", "get_game_switch"), "<html>busy</html>");
+        Harness.Fresh();
+        Environment.SetEnvironmentVariable("WWW_MAP", "https://game-switch.example/=" + folder + "/");
+        Engine.LoadFirstScene(Scenes.First);
+        Engine.RunSeconds(0.5f);
+        Assert.False(XR_GameLoder.isOpenRedPacket);
         Assert.False(Harness.Find("Canvas/MainPanel/btnTX"));
         Assert.Equal("LV_1", Engine.CurrentScene);
     }
