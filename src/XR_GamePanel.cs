@@ -58,7 +58,9 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
         UpdateLvInfo();
 
         ClearEnemyTip();
-        // Rechecks enemy arrows every 0.5 s for as long as the timer loops.
+        // Rechecks enemy arrows every 0.5 s for as long as the timer loops; the timer of an earlier
+        // enable is cleared first, so enables do not stack timers.
+        MonoSingleton<Timers.TimersManager>.Instance.ClearTimer(OpenEnemyTip);
         MonoSingleton<Timers.TimersManager>.Instance.SetLoopableTimer(this, 0.5f, OpenEnemyTip);
         //判断红包按钮
         if (Singleton<XR_DataManager>.Instance.data.allMoney < Singleton<Const>.Instance.maxMoney
@@ -204,8 +206,8 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
     void IntensifyByAds()
     {
         AudioManager.Instance.PlaySound(11);
-        // While a rewarded ad is open, play is stopped. It restarts only in the close callback
-        // after a reward, so a closed ad without a reward leaves isPlaying false.
+        // While a rewarded ad is open, play is stopped. It restarts in the close callback, with
+        // or without a reward.
         OpenAdResultCallback callback = (isSucces) => {
             if (!isSucces)
             {
@@ -226,9 +228,9 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
                 AudioManager.Instance.PlaySound(4);   // 蓄满力量
                 MonoSingleton<XR_GameCol>.Instance.Player.GetComponent<XR_NewPlayerCol>().NuQiPao.SetActive(true);
                 MonoSingleton<XR_GameCol>.Instance.Player.GetComponent<XR_NewPlayerCol>().NuQiPao.transform.localScale = Vector3.one;
-                // 恢复动作
-                MonoSingleton<XR_GameCol>.Instance.isPlaying = true;
             }
+            // 恢复动作
+            MonoSingleton<XR_GameCol>.Instance.isPlaying = true;
         };
         lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[2], callback, closeCallback);
     }
@@ -335,15 +337,16 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
         // arrows are left as they are. arrowTips must hold at least as many entries as enemies.
         if (enemys.Count > 0 && enemys.Count < 4)
         {
+            // The arrows are set again on each check, so one stays only for an enemy still off
+            // screen.
+            ClearEnemyTip();
             for (int i = 0; i < enemys.Count; i++)
             {
                 viewVec[i] = Camera.main.WorldToViewportPoint(enemys[i].transform.position);
-                // Viewport coordinates strictly between 0 and 1 mean the enemy is on screen. Any
-                // on-screen enemy clears every arrow, including arrows already set earlier in this
-                // loop.
+                // Viewport coordinates strictly between 0 and 1 mean the enemy is on screen, and
+                // it gets no arrow.
                 if (viewVec[i].x < 1 && viewVec[i].x > 0 && viewVec[i].y < 1 && viewVec[i].y > 0)
                 {
-                    ClearEnemyTip();
                 }
                 else
                 {

@@ -1,6 +1,7 @@
 // Stand-in for the publisher's SDK (lygame): not the SDK, a plain stand-in of outside services.
 // The signature check always refuses, as a licence check's stand-in must. Toasts print. Ads are
-// ready and watched to the end unless a test turns them off with AdsAvailable = false.
+// ready and watched to the end unless a test turns them off with AdsAvailable = false, or has the
+// player close them before the reward with AdsClosedEarly = true.
 using System;
 using UnityEngine;
 
@@ -41,13 +42,14 @@ namespace lygame
     public static class LyAds
     {
         public static bool AdsAvailable = true;
+        public static bool AdsClosedEarly;
         public static bool isAdReady(string adName) => AdsAvailable;
         public static void openAd(string adName) => Debug.Log("[ad] " + adName + (AdsAvailable ? " shown" : " not available"));
         public static void openAd(string adName, OpenAdResultCallback onResult, OnAdCloseCallback onClose)
         {
             Debug.Log("[ad] " + adName + (AdsAvailable ? " watched" : " not available"));
             onResult(AdsAvailable);
-            if (AdsAvailable) onClose(true);
+            if (AdsAvailable) onClose(!AdsClosedEarly);
         }
     }
 }

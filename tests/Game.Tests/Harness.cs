@@ -30,6 +30,7 @@ public static class Harness
         Console.SetOut(Log);
         Engine.Reset();
         LyAds.AdsAvailable = true;
+        LyAds.AdsClosedEarly = false;
         LyGames.LastToast = null;
         XR_GameLoder.isOpenRedPacket = false;
         UnityEngine.Random.InitState(1);

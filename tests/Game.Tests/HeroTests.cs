@@ -1,4 +1,5 @@
 using System.Linq;
+using lygame;
 using UnityEngine;
 using Xunit;
 
@@ -107,6 +108,11 @@ public class HeroTests
     public void BoostByAdFillsTheRage()
     {
         Harness.Play(d => d.currentLv = 2);
+        LyAds.AdsClosedEarly = true;
+        Harness.Run("click Canvas/GamePanel/strongBtn");
+        Assert.Equal(0, Harness.Game.XuLiValue);
+        Assert.True(Harness.Game.isPlaying);
+        LyAds.AdsClosedEarly = false;
         Harness.Run("click Canvas/GamePanel/strongBtn");
         Assert.Equal(40, Harness.Game.XuLiValue);
         Assert.True(Harness.Hero.GetComponent<XR_NewPlayerCol>().NuQiPao.activeSelf);
