@@ -104,6 +104,7 @@ public class XR_SKinPanel : MonoBehaviour
             data.skinList[currentId] = true;
             data.currentSkinID = currentId;
             UpdateSkinInfo();
+            BtnCol(currentId);
             // Coins, ownership and the selection are all saved together after the change.
             Singleton<XR_DataManager>.Instance.SaveByJson();
             MonoSingleton<XR_GameCol>.Instance.ChangePlayer();

@@ -32,6 +32,9 @@ public class ShopTests
         Assert.Equal(3, saved.currentSkinID);
         Assert.Equal("Player_2_4(Clone)", Harness.Hero.name);
         Assert.Equal("1000", shop.coinCount.text);
+        Assert.False(shop.buySkinBtn.gameObject.activeSelf);
+        Harness.Run("click Canvas/SkinPanel/buySkinBtn");
+        Assert.Equal(1000, Harness.Data.coinsCount);
     }
 
     [Fact]
