@@ -109,7 +109,7 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 		Gold1 = GameObject.FindGameObjectWithTag("Gold1");
 		// From level 10 on, every third level (10, 13, 16 and so on) is a big level. It uses
 		// chained waves 2 and 3 instead of Gold2 and Gold3.
-		if ((gameData.currentLv - 10) % 3 == 0)
+		if (gameData.currentLv >= 10 && (gameData.currentLv - 10) % 3 == 0)
 		{
 			isBigLV = true;
 			BoShu2 = GameObject.FindGameObjectsWithTag("BoShu_2");

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.AI;
 
 /// <summary>
-/// Trap body that hurts enemies staying in its trigger while isAttack is set; each case clears
-/// isAttack later through UpdateBool, so one press gives one burst.
+/// Trap body that hurts enemies staying in its trigger while isAttack is set; the first enemy found
+/// clears isAttack, so one press gives one burst.
 /// </summary>
 public class XR_XianJingCol : MonoBehaviour
 {
@@ -19,9 +19,10 @@ public class XR_XianJingCol : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        // OnTriggerStay runs every physics step; until UpdateBool clears the flag, the burst
-        // repeats for each enemy inside, each step.
+        // OnTriggerStay runs every physics step, so the flag is cleared at once and the burst
+        // runs once for the press.
         if (other.CompareTag("Enemy") && isAttack){
+            isAttack = false;
             switch (type){
                 case XianJing.Quantao:
                     other.GetComponent<EnemyCol>().BeAttack(2.2f);
@@ -40,9 +41,9 @@ public class XR_XianJingCol : MonoBehaviour
                 case XianJing.Shitou:
                     colliders = Physics.OverlapSphere(transform.position, 15);
                     foreach (var item in colliders){
-                        if (item.CompareTag("Enemy")){
-                            // Rock stun: pathfinding is switched off and enemies within 15 units
-                            // are marked attacked; UpdateEnemy restores them after 2 s.
+                        if (item.CompareTag("Enemy") && item.GetComponent<EnemyCol>().currentStatu != EnemyStatus.death){
+                            // Rock stun: pathfinding is switched off and living enemies within 15
+                            // units are marked attacked; UpdateEnemy restores them after 2 s.
                             item.GetComponent<NavMeshAgent>().enabled = false;
                             item.GetComponent<EnemyCol>().currentStatu = EnemyStatus.attacked;
                         }

@@ -53,6 +53,8 @@ public class LevelTests
     [Fact]
     public void BigLevelsChainTheirWaves()
     {
+        Harness.Play(d => d.currentLv = 4);
+        Assert.False(Harness.Game.isBigLV);
         Harness.Play(d => d.currentLv = 13);
         Assert.True(Harness.Game.isBigLV);
         Assert.Equal(3, Harness.Game.enemys1.Count);
@@ -107,6 +109,7 @@ public class LevelTests
         Harness.Run("wait 0.1");
         Assert.Contains("play quantao", ring.GetComponent<Animator>().calls);
         Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatu);
+        Assert.Equal(-50, enemy.GetComponent<Rigidbody>().velocity.x, 0);
         Harness.Hero.transform.position = new Vector3(0, 0, -3);
         Harness.Run("wait 0.5");
         Harness.Hero.transform.position = new Vector3(4, 0, -1);
@@ -119,13 +122,19 @@ public class LevelTests
         Assert.Equal(2, ring.GetComponent<Animator>().calls.Count);
 
         var rock = GameObject.Find("ShitouTrap/rock");
-        Harness.Game.enemys1[1].transform.position = new Vector3(-4, 0, 4);
+        var dead = Harness.Game.enemys1[0].GetComponent<EnemyCol>();
+        dead.EnemyDie();
+        dead.transform.position = new Vector3(-2, 0, 4);
+        dead.GetComponent<Rigidbody>().Sleep();
+        Harness.Game.enemys1[0].transform.position = new Vector3(-4, 0, 4);
         Harness.Hero.transform.position = new Vector3(-4, 0, -1);
         Harness.Run("wait 0.1");
         Assert.False(GameObject.Find("ShitouTrap/holder"));
-        Assert.Equal(EnemyStatus.attacked, Harness.Game.enemys1[1].GetComponent<EnemyCol>().currentStatu);
+        Assert.Equal(EnemyStatus.attacked, Harness.Game.enemys1[0].GetComponent<EnemyCol>().currentStatu);
         Harness.Run("wait 1.5");
         Assert.True(rock.transform.position.y < 1);
+        Harness.Run("wait 0.5");
+        Assert.Equal(EnemyStatus.death, dead.currentStatu);
 
         var board = GameObject.Find("TanchuangTrap/board").GetComponent<BoxCollider>();
         Harness.Hero.transform.position = new Vector3(4, 0, 9);
