@@ -3,7 +3,8 @@ using Timers;
 using UnityEngine;
 
 /// <summary>
-/// Enemy shot: removed when it leaves the camera view or hits the hero.
+/// Enemy shot: removed when it leaves the camera view or hits the hero. Its loop timer is cleared
+/// before each despawn, as EnemyCol does, so a pooled shot does not keep one.
 /// </summary>
 public class XR_EnemyPaoDanCol : MonoBehaviour
 {
@@ -33,6 +34,7 @@ public class XR_EnemyPaoDanCol : MonoBehaviour
 		pos = Camera.main.WorldToViewportPoint(base.transform.position);
 		if (pos.x < 0f || pos.x > 1f || pos.y < 0f || pos.y > 1f)
 		{
+			TimersManager.Instance.ClearTimer(timer.Delegate());
 			base.transform.SetParent(PoolManager.Pools["ObjPool"].transform);
 			PoolManager.Pools["ObjPool"].Despawn(base.transform);
 		}
@@ -46,10 +48,12 @@ public class XR_EnemyPaoDanCol : MonoBehaviour
 	{
 		if (other.tag == "Player")
 		{
+			TimersManager.Instance.ClearTimer(timer.Delegate());
 			PoolManager.Pools["ObjPool"].Despawn(base.transform);
 		}
 		else if (other.tag == "P")
 		{
+			TimersManager.Instance.ClearTimer(timer.Delegate());
 			PoolManager.Pools["ObjPool"].Despawn(base.transform);
 			other.transform.parent.GetComponent<XR_NewPlayerCol>().EnemyPaoDanAttack(base.transform.position);
 		}

@@ -48,6 +48,11 @@ public class EnemyTests
         }
         Assert.True(shot);
         Assert.True(knocked);
+        var again = PoolManager.Pools["ObjPool"].Spawn("EnemyPaoDan");
+        again.position = new Vector3(0, 0, -40);
+        Harness.Run("wait 2.1");
+        Assert.False(again.gameObject.activeSelf);
+        Assert.DoesNotContain("EnemyPaoDan(Clone) was not spawned", Harness.Log.ToString());
     }
 
     [Fact]
