@@ -8,11 +8,12 @@ public class CubeSelect : MonoBehaviour {
 	#region Subscribe Events
 	void OnEnable()
     {
-        // Unsubscribed in OnDestroy, so the static event does not keep calling a destroyed object.
+        // Unsubscribed in OnDisable, so the static event neither calls a disabled or destroyed
+        // object nor gains a second subscription when it is enabled again.
         EasyTouch.On_SimpleTap += On_SimpleTap;
     }
 	
-    void OnDestroy()
+    void OnDisable()
     {
         EasyTouch.On_SimpleTap -= On_SimpleTap;
 

@@ -49,8 +49,8 @@ public class EnemyCol : MonoBehaviour
 				switch (currentStatu)
 				{
 				case EnemyStatus.idle:
-					// Distance is measured only while idle; the walk branch reuses the last value,
-					// so a walking enemy keeps chasing until it goes idle again.
+					// Distance is measured on each tick, idle or walking; a walking enemy more than
+					// 40 away goes idle again.
 					distance = Vector3.Distance(player.transform.position, base.transform.position);
 					if (distance <= 40f)
 					{
@@ -60,6 +60,7 @@ public class EnemyCol : MonoBehaviour
 					}
 					break;
 				case EnemyStatus.walk:
+					distance = Vector3.Distance(player.transform.position, base.transform.position);
 					if (agent.isOnNavMesh)
 					{
 						agent.SetDestination(player.transform.position);

@@ -140,6 +140,12 @@ public class XR_ChangeWeaponPanel : MonoBehaviour
         StopCoroutine("PageOneByRandom");       
     }
 
+    private void OnDisable()
+    {
+        // The pulse started in OnEnable stops with the panel, so enables do not stack pulses.
+        changeBtn.transform.DOKill();
+    }
+
     void TurnTurntable()
     {
     }

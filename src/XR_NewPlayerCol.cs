@@ -471,7 +471,8 @@ public class XR_NewPlayerCol : MonoBehaviour
         Camera.main.transform.DORotate(new Vector3(15, 0, 0), 1f);
     }
     /// <summary>
-    /// Called by Invoke after a knockdown; stays in tumble if the game stopped meanwhile.
+    /// Called by Invoke after the latest knockdown (a new one cancels the pending call); stays in
+    /// tumble if the game stopped meanwhile.
     /// </summary>
     private void TumbleToWalkState()
     {
@@ -493,6 +494,7 @@ public class XR_NewPlayerCol : MonoBehaviour
         // the same each time.
         transform.GetComponent<Rigidbody>().Sleep();
         transform.GetComponent<Rigidbody>().AddForce((transform.position - other.transform.position).normalized * 40, ForceMode.Impulse);
+        CancelInvoke("TumbleToWalkState");
         Invoke("TumbleToWalkState", 1.2f);
     }
     public void EnemyPaoDanAttack(Vector3 pos)
@@ -504,6 +506,7 @@ public class XR_NewPlayerCol : MonoBehaviour
         pos = new Vector3(pos.x, 0, pos.z);
         transform.GetComponent<Rigidbody>().Sleep();
         transform.GetComponent<Rigidbody>().AddForce((transform.position - pos).normalized * 25, ForceMode.Impulse);
+        CancelInvoke("TumbleToWalkState");
         Invoke("TumbleToWalkState", 1.2f);
     }
     public void PlayerRevive()

@@ -52,6 +52,8 @@ public class XR_PlayerCol : MonoBehaviour
         if (Input.GetMouseButtonDown(0)){
             v3Chu = Input.mousePosition;
         }
+        // Releases fire only while playing, so a dead player fires nothing.
+        if (!MonoSingleton<XR_GameCol>.Instance.isPlaying) return;
         //用鼠标模拟移动端松开手指
         if (Input.GetMouseButtonUp(0)){
             // Releasing the finger stops movement at once, then fires the short blast in the
@@ -148,7 +150,7 @@ public class XR_PlayerCol : MonoBehaviour
         CameraAnimator();
         List<GameObject> obgs = new List<GameObject>();
         tongAnimator.SetTrigger("TanChang");
-        colliders = Physics.OverlapSphere(transform.position, 18);
+        colliders = Physics.OverlapSphere(transform.position, 20);
         foreach (var obj in colliders){
             if (obj.gameObject.tag == "Enemy"){
                 var dic = Vector3.Distance(transform.position, obj.transform.position);
@@ -218,6 +220,7 @@ public class XR_PlayerCol : MonoBehaviour
         playerState = PlayerState.tumble;
         transform.GetComponent<Rigidbody>().Sleep();
         transform.GetComponent<Rigidbody>().AddForce((transform.position - other.transform.position).normalized * 20, ForceMode.VelocityChange);
+        CancelInvoke("TumbleToWalkState");
         Invoke("TumbleToWalkState", 1);
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for DOTween (DG.Tweening), the asset-store tween library: not DOTween. Tweens move,
 // rotate and scale their Transform over their duration with their ease, stop while timeScale is 0
-// unless SetUpdate(true), and call OnComplete at the end. The engine stand-in ticks them each frame.
+// unless SetUpdate(true), and call OnComplete at the end; DOKill stops them. The engine stand-in
+// ticks them each frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,6 +28,8 @@ namespace DG.Tweening
             this.target = target; this.duration = duration; this.apply = apply;
             running.Add(this);
         }
+
+        internal static int Kill(Transform target) => running.RemoveAll(t => t.target == target);
 
         static void TickAll()
         {
@@ -103,6 +106,9 @@ namespace DG.Tweening
         }
 
         public static Tweener DOScale(this Transform t, float to, float duration) => t.DOScale(Vector3.one * to, duration);
+
+        /// <summary>Stops the target's tweens where they are, without OnComplete.</summary>
+        public static int DOKill(this Transform t) => Tween.Kill(t);
 
         public static Tweener DOLocalMoveY(this Transform t, float to, float duration)
         {
