@@ -35,7 +35,7 @@ public class XR_PausePanel : MonoBehaviour
             MonoSingleton<XR_MainPanel>.Instance.MainPanelCol(true);
             MonoSingleton<XR_MainPanel>.Instance.gamePanel.SetActive(false);
             // Levels 1 to 10 load "LV_n". Above 10, the scene is "LV" + (level - 10). Above 40 it
-            // cycles: level 45 gives 12 + 35 % 30 = LV17, and level 70 gives LV12.
+            // cycles: level 45 gives 12 + 35 % 15 = LV17, and level 70 gives LV12.
             if (gameData.currentLv <= 10)
             {
                 SceneManager.LoadScene("LV_" + gameData.currentLv);
@@ -45,7 +45,7 @@ public class XR_PausePanel : MonoBehaviour
 
                 if (gameData.currentLv - 10 > 30)
                 {
-                    int a = 12 + (gameData.currentLv - 10) % 30;
+                    int a = 12 + (gameData.currentLv - 10) % 15;
                     SceneManager.LoadScene("LV" + a);
                 }
                 else
@@ -80,7 +80,7 @@ public class XR_PausePanel : MonoBehaviour
 
                 if (gameData.currentLv - 10 > 30)
                 {
-                    int a = 12 + (gameData.currentLv - 10) % 30;
+                    int a = 12 + (gameData.currentLv - 10) % 15;
                     SceneManager.LoadScene("LV" + a);
                 }
                 else

@@ -96,7 +96,7 @@ public class XR_RevivePanel : MonoBehaviour
         {
             if (data.currentLv - 10 > 30)
             {
-                int a = 12 + (data.currentLv - 10) % 30;
+                int a = 12 + (data.currentLv - 10) % 15;
                 SceneManager.LoadScene("LV" + a);
             }
             else

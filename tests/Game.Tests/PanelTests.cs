@@ -124,5 +124,13 @@ public class PanelTests
         Harness.Game.PassLv();
         Harness.Run("wait 0.1", "click Canvas/PassPanel/nextGameBtn", "wait 0.1");
         Assert.Equal("LV16", Engine.CurrentScene);
+
+        // Restart, back to the menu and giving up reload that same scene.
+        Harness.Run("click Canvas/MainPanel/startBtn", "click Canvas/GamePanel/stopBtn", "click Canvas/PausePanel/reStartBtn", "wait 1.1");
+        Harness.Run("click Canvas/GamePanel/stopBtn", "click Canvas/PausePanel/backBtn", "wait 0.1", "click Canvas/MainPanel/startBtn");
+        FallOff();
+        Harness.Run("click Canvas/RevivePanel/giveUpBtn", "wait 0.1");
+        Assert.Equal("LV16", Engine.CurrentScene);
+        Assert.DoesNotContain("couldn't be loaded", Harness.Log.ToString());
     }
 }
