@@ -263,8 +263,7 @@ public class EnemyCol : MonoBehaviour
 				{
 					break;
 				}
-				GameObject[] boShu = XR_GameCol.Instance.BoShu3;
-				foreach (GameObject boShuObj in boShu)
+				foreach (GameObject boShuObj in XR_GameCol.Instance.BoShu3)
 				{
 					if ((bool)boShuObj.GetComponent<XR_ZhenXingCol>())
 					{

@@ -13,8 +13,6 @@ public class EnemyDirectTipCol : MonoBehaviour
 
     public float a, b;
 
-    Vector3 viewVec;
-
     float direction;
 
     float direction_new;

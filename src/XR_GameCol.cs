@@ -48,17 +48,11 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 
 	private XR_GameData gameData;
 
-	private Transform enemy;
-
 	private Transform playerPos;
 
 	public bool isBigLV;
 
 	private int num;
-
-	private Collider[] colliders;
-
-	private Vector3 v3;
 
 	/// <summary>
 	/// Resets all per-level state before spawning, so the combo, rage and wave lists start at zero.
@@ -121,10 +115,9 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 			Gold2 = GameObject.FindGameObjectWithTag("Gold2");
 			Gold3 = GameObject.FindGameObjectWithTag("Gold3");
 		}
-		GameObject[] boShu = BoShu1;
 		// Only formations with piShu 0 spawn at load; later waves are spawned when earlier ones
 		// are cleared.
-		foreach (GameObject boShuObj in boShu)
+		foreach (GameObject boShuObj in BoShu1)
 		{
 			if (boShuObj.GetComponent<XR_ZhenXingCol>().piShu == 0)
 			{
@@ -132,8 +125,7 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 			}
 		}
 		HBs = GameObject.FindGameObjectsWithTag("HB");
-		GameObject[] hbs = HBs;
-		foreach (GameObject hb in hbs)
+		foreach (GameObject hb in HBs)
 		{
 			hb.SetActive(Singleton<XR_DataManager>.Instance.data.isOpenRedPacket && LyAds.isAdReady("hongbao_game"));
 		}

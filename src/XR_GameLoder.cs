@@ -108,7 +108,6 @@ public class XR_GameLoder : MonoBehaviour {
         }
     }
    
-    private float delaty = 0.3f;
     IEnumerator GetText()
     {
         WWW getData = new WWW(_url);

@@ -31,10 +31,8 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
     private bool isClose = false;
     public int currentPart = 1;
 
-    private bool isSame = true;
     private Vector3 [] viewVec = new Vector3[3];
 
-    private Transform arrowTip;//箭头指向
     public List<Transform> arrowTips;
 
     /// <summary>

@@ -7,8 +7,6 @@ public class XR_LuoShiCol : MonoBehaviour
 {
 	public bool isTrue;
 
-	private Collider[] colliders;
-
 	private void Start()
 	{
 		isTrue = false;

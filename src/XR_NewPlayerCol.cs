@@ -26,13 +26,8 @@ public class XR_NewPlayerCol : MonoBehaviour
     private Vector3 v3Chu;
     private Vector3 v3Zhong;
     private Vector3 offect;
-    private Vector3 v3Chu_2;
-    private Vector3 v3Zhong_2;
-    private Vector3 offect_2;
     private Quaternion ratation;
-    private Quaternion ratation1;
     private float offex;
-    private float offex_2;
     private float times;
     private Vector3 vv;
     private Vector3 vvv;
@@ -281,13 +276,11 @@ public class XR_NewPlayerCol : MonoBehaviour
     {
         tongAnimator.SetTrigger("Tan");
         AudioManager.Instance.PlaySound(20);
-        List<GameObject> obgs = new List<GameObject>();
         colliders = Physics.OverlapSphere(transform.position, 6);
         foreach (var a in colliders)
         {
             if (a.gameObject.tag == "Enemy")
             {
-                var d = Vector3.Distance(transform.position, a.transform.position);
                 var dd = a.transform.position - transform.position;
                 var rr = Vector3.Dot(dd, transform.forward.normalized);
                 if(rr>1&&rr<=6)
@@ -334,7 +327,6 @@ public class XR_NewPlayerCol : MonoBehaviour
         {
             if (a.gameObject.tag == "Enemy")
             {
-                var d = Vector3.Distance(transform.position, a.transform.position);
                 var dd = a.transform.position - transform.position;
                 var rr = Vector3.Dot(dd, transform.forward.normalized);
                 if (rr > 1 && rr <= 20)

@@ -121,11 +121,9 @@ public class XR_PlayerCol : MonoBehaviour
     void TanDuan()
     {
         tongAnimator.SetTrigger("Tan");
-        List<GameObject> obgs = new List<GameObject>();
         colliders = Physics.OverlapSphere(transform.position, 6);
         foreach (var obj in colliders){
             if (obj.gameObject.tag == "Enemy"){
-                var dic = Vector3.Distance(transform.position, obj.transform.position);
                 Vector3 dirtion = obj.transform.position - transform.position;
                 //计算目标到玩家前方的距离
                 float dic2 = Vector3.Dot(dirtion, transform.forward.normalized);
@@ -153,7 +151,6 @@ public class XR_PlayerCol : MonoBehaviour
         colliders = Physics.OverlapSphere(transform.position, 20);
         foreach (var obj in colliders){
             if (obj.gameObject.tag == "Enemy"){
-                var dic = Vector3.Distance(transform.position, obj.transform.position);
                 Vector3 dirtion = obj.transform.position - transform.position;
                 //计算目标到玩家前方的距离
                 float dic2 = Vector3.Dot(dirtion, transform.forward.normalized);

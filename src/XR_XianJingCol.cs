@@ -10,7 +10,6 @@ public class XR_XianJingCol : MonoBehaviour
 {
     public XianJing type;
     public bool isAttack;
-    NavMeshAgent agent;
     Collider[] colliders;
     private void OnEnable()
     {
