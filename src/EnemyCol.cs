@@ -41,7 +41,7 @@ public class EnemyCol : MonoBehaviour
 		InitEnemyInfo();
 		// Runs once per second, so wake-up and chase targets refresh only at that rate, not every
 		// frame.
-		timer = TimersManager.Instance.SetLoopableTimer(base.gameObject, 1f, delegate
+		timer = TimersManager.Instance.SetLoopableTimer(gameObject, 1f, delegate
 		{
 			if (XR_GameCol.Instance.isPlaying)
 			{
@@ -51,7 +51,7 @@ public class EnemyCol : MonoBehaviour
 				case EnemyStatus.idle:
 					// Distance is measured on each tick, idle or walking; a walking enemy more than
 					// 40 away goes idle again.
-					distance = Vector3.Distance(player.transform.position, base.transform.position);
+					distance = Vector3.Distance(player.transform.position, transform.position);
 					if (distance <= 40f)
 					{
 						anima.SetBool("isMove", true);
@@ -60,7 +60,7 @@ public class EnemyCol : MonoBehaviour
 					}
 					break;
 				case EnemyStatus.walk:
-					distance = Vector3.Distance(player.transform.position, base.transform.position);
+					distance = Vector3.Distance(player.transform.position, transform.position);
 					if (agent.isOnNavMesh)
 					{
 						agent.SetDestination(player.transform.position);
@@ -86,7 +86,7 @@ public class EnemyCol : MonoBehaviour
 	{
 		// Falling below y = -0.3 counts as a death; the status check stops this from firing again
 		// each frame.
-		if (base.transform.position.y < -0.3f && currentStatu != EnemyStatus.death)
+		if (transform.position.y < -0.3f && currentStatu != EnemyStatus.death)
 		{
 			EnemyDie();
 		}
@@ -120,7 +120,7 @@ public class EnemyCol : MonoBehaviour
 		{
 			enemyPaoDan = PoolManager.Pools["ObjPool"].Spawn("EnemyPaoDan");
 			enemyPaoDan.SetParent(XR_GameCol.Instance.Player.transform.parent);
-			enemyPaoDan.position = base.transform.position + base.transform.forward * 1f;
+			enemyPaoDan.position = transform.position + transform.forward * 1f;
 			// Spawns one unit ahead and 1.5 units up, aimed at the hero's matching height, so the
 			// shot flies level.
 			enemyPaoDan.position += new Vector3(0f, 1.5f, 0f);
@@ -133,7 +133,7 @@ public class EnemyCol : MonoBehaviour
 	{
 		if (other.tag == "P")
 		{
-			other.transform.parent.GetComponent<XR_NewPlayerCol>().ChangeTumble(base.gameObject);
+			other.transform.parent.GetComponent<XR_NewPlayerCol>().ChangeTumble(gameObject);
 		}
 	}
 
@@ -213,20 +213,20 @@ public class EnemyCol : MonoBehaviour
 			}
 			XR_GameCol.Instance.Player.GetComponent<XR_NewPlayerCol>().NuQiPao.SetActive(true);
 			// The bar's Y scale is the fill fraction; for example 10 kills gives 10 / 40 = 0.25.
-			XR_GameCol.Instance.Player.GetComponent<XR_NewPlayerCol>().NuQiPao.transform.localScale = new Vector3(1f, (float)XR_GameCol.Instance.XuLiValue / 40f, 1f);
+			XR_GameCol.Instance.Player.GetComponent<XR_NewPlayerCol>().NuQiPao.transform.localScale = new Vector3(1f, XR_GameCol.Instance.XuLiValue / 40f, 1f);
 		}
 		// Levels 1 to 10 have one wave. The exit stays hidden until the last enemy in enemys1
 		// dies, then coins, the clear tip and an arrow appear.
 		if (Singleton<XR_DataManager>.Instance.data.currentLv <= 10)
 		{
-			XR_GameCol.Instance.PassArea.SetActive(value: false);
-			XR_GameCol.Instance.enemys1.Remove(base.gameObject);
+			XR_GameCol.Instance.PassArea.SetActive(false);
+			XR_GameCol.Instance.enemys1.Remove(gameObject);
 			if (XR_GameCol.Instance.enemys1.Count == 0)
 			{
-				XR_GameCol.Instance.PassArea.SetActive(value: true);
+				XR_GameCol.Instance.PassArea.SetActive(true);
 				foreach (Transform goldItem in XR_GameCol.Instance.Gold1.transform)
 				{
-					goldItem.gameObject.SetActive(value: true);
+					goldItem.gameObject.SetActive(true);
 				}
 				XR_GamePanel.Instance.OpenClearTip();
 				GameObject arrow = Resources.Load<GameObject>("Prefabs/Game/Arrow_Point_Anim");
@@ -241,14 +241,14 @@ public class EnemyCol : MonoBehaviour
 			switch (Pishu)
 			{
 			case 1:
-				XR_GameCol.Instance.PassArea.SetActive(value: false);
-				XR_GameCol.Instance.enemys1.Remove(base.gameObject);
+				XR_GameCol.Instance.PassArea.SetActive(false);
+				XR_GameCol.Instance.enemys1.Remove(gameObject);
 				if (XR_GameCol.Instance.enemys1.Count == 0)
 				{
-					XR_GameCol.Instance.PassArea.SetActive(value: true);
+					XR_GameCol.Instance.PassArea.SetActive(true);
 					foreach (Transform goldItem in XR_GameCol.Instance.Gold1.transform)
 					{
-						goldItem.gameObject.SetActive(value: true);
+						goldItem.gameObject.SetActive(true);
 					}
 					foreach (GameObject boShuObj in XR_GameCol.Instance.BoShu2)
 					{
@@ -258,14 +258,14 @@ public class EnemyCol : MonoBehaviour
 				break;
 			case 2:
 			{
-				XR_GameCol.Instance.enemys2.Remove(base.gameObject);
+				XR_GameCol.Instance.enemys2.Remove(gameObject);
 				if (XR_GameCol.Instance.enemys2.Count != 0)
 				{
 					break;
 				}
 				foreach (GameObject boShuObj in XR_GameCol.Instance.BoShu3)
 				{
-					if ((bool)boShuObj.GetComponent<XR_ZhenXingCol>())
+					if (boShuObj.GetComponent<XR_ZhenXingCol>())
 					{
 						boShuObj.GetComponent<XR_ZhenXingCol>().CreateEnemy();
 					}
@@ -273,13 +273,13 @@ public class EnemyCol : MonoBehaviour
 				break;
 			}
 			case 3:
-				XR_GameCol.Instance.enemys3.Remove(base.gameObject);
+				XR_GameCol.Instance.enemys3.Remove(gameObject);
 				if (XR_GameCol.Instance.enemys3.Count == 0)
 				{
-					XR_GameCol.Instance.PassArea.SetActive(value: true);
+					XR_GameCol.Instance.PassArea.SetActive(true);
 					foreach (Transform goldItem in XR_GameCol.Instance.Gold1.transform)
 					{
-						goldItem.gameObject.SetActive(value: true);
+						goldItem.gameObject.SetActive(true);
 					}
 				}
 				break;
@@ -289,38 +289,38 @@ public class EnemyCol : MonoBehaviour
 		{
 			// In normal levels the exit opens on any kill; clearing each wave reveals its own coin
 			// group.
-			XR_GameCol.Instance.PassArea.SetActive(value: true);
+			XR_GameCol.Instance.PassArea.SetActive(true);
 			switch (Pishu)
 			{
 			case 1:
-				XR_GameCol.Instance.enemys1.Remove(base.gameObject);
+				XR_GameCol.Instance.enemys1.Remove(gameObject);
 				if (XR_GameCol.Instance.enemys1.Count == 0)
 				{
 					XR_GamePanel.Instance.OpenClearTip();
 					foreach (Transform goldItem in XR_GameCol.Instance.Gold1.transform)
 					{
-						goldItem.gameObject.SetActive(value: true);
+						goldItem.gameObject.SetActive(true);
 					}
 				}
 				break;
 			case 2:
-				XR_GameCol.Instance.enemys2.Remove(base.gameObject);
+				XR_GameCol.Instance.enemys2.Remove(gameObject);
 				if (XR_GameCol.Instance.enemys2.Count == 0)
 				{
 					XR_GamePanel.Instance.OpenClearTip();
 					foreach (Transform goldItem in XR_GameCol.Instance.Gold2.transform)
 					{
-						goldItem.gameObject.SetActive(value: true);
+						goldItem.gameObject.SetActive(true);
 					}
 				}
 				break;
 			case 3:
-				XR_GameCol.Instance.enemys3.Remove(base.gameObject);
+				XR_GameCol.Instance.enemys3.Remove(gameObject);
 				if (XR_GameCol.Instance.enemys3.Count == 0)
 				{
 					foreach (Transform goldItem in XR_GameCol.Instance.Gold3.transform)
 					{
-						goldItem.gameObject.SetActive(value: true);
+						goldItem.gameObject.SetActive(true);
 					}
 				}
 				break;
@@ -335,8 +335,8 @@ public class EnemyCol : MonoBehaviour
 		// The loop timer must be cleared before despawning, or it keeps ticking on the pooled
 		// object.
 		TimersManager.Instance.ClearTimer(timer.Delegate());
-		base.transform.SetParent(PoolManager.Pools["ObjPool"].transform);
-		PoolManager.Pools["ObjPool"].Despawn(base.transform);
+		transform.SetParent(PoolManager.Pools["ObjPool"].transform);
+		PoolManager.Pools["ObjPool"].Despawn(transform);
 	}
 
 	private void EnemyToWalk()

@@ -104,7 +104,7 @@ public class EnemyDirectTipCol : MonoBehaviour
                 }
                 if (u.y > 0)
                 {
-                    result.x = result.x = result.x * -1;
+                    result.x = result.x * -1;
                 }
             }
             #endregion

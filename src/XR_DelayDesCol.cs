@@ -15,7 +15,7 @@ public class XR_DelayDesCol : MonoBehaviour
 	{
 		// Reparents to the pool root so the despawned object does not stay under the hero's
 		// hierarchy.
-		base.transform.SetParent(PoolManager.Pools["ObjPool"].transform);
-		PoolManager.Pools["ObjPool"].Despawn(base.transform);
+		transform.SetParent(PoolManager.Pools["ObjPool"].transform);
+		PoolManager.Pools["ObjPool"].Despawn(transform);
 	}
 }

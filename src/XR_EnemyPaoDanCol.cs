@@ -31,12 +31,12 @@ public class XR_EnemyPaoDanCol : MonoBehaviour
 	{
 		// Viewport coordinates run 0 to 1 on screen; anything outside counts as off camera. This
 		// is checked once per second.
-		pos = Camera.main.WorldToViewportPoint(base.transform.position);
+		pos = Camera.main.WorldToViewportPoint(transform.position);
 		if (pos.x < 0f || pos.x > 1f || pos.y < 0f || pos.y > 1f)
 		{
 			TimersManager.Instance.ClearTimer(timer.Delegate());
-			base.transform.SetParent(PoolManager.Pools["ObjPool"].transform);
-			PoolManager.Pools["ObjPool"].Despawn(base.transform);
+			transform.SetParent(PoolManager.Pools["ObjPool"].transform);
+			PoolManager.Pools["ObjPool"].Despawn(transform);
 		}
 	}
 
@@ -49,13 +49,13 @@ public class XR_EnemyPaoDanCol : MonoBehaviour
 		if (other.tag == "Player")
 		{
 			TimersManager.Instance.ClearTimer(timer.Delegate());
-			PoolManager.Pools["ObjPool"].Despawn(base.transform);
+			PoolManager.Pools["ObjPool"].Despawn(transform);
 		}
 		else if (other.tag == "P")
 		{
 			TimersManager.Instance.ClearTimer(timer.Delegate());
-			PoolManager.Pools["ObjPool"].Despawn(base.transform);
-			other.transform.parent.GetComponent<XR_NewPlayerCol>().EnemyPaoDanAttack(base.transform.position);
+			PoolManager.Pools["ObjPool"].Despawn(transform);
+			other.transform.parent.GetComponent<XR_NewPlayerCol>().EnemyPaoDanAttack(transform.position);
 		}
 	}
 }

@@ -133,7 +133,7 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 
 	public void ChangePlayer()
 	{
-		if ((bool)Player)
+		if (Player)
 		{
 			Object.Destroy(Player);
 		}
@@ -161,7 +161,7 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 		}
 		else
 		{
-			XR_MainPanel.Instance.passPanel.gameObject.SetActive(value: true);
+			XR_MainPanel.Instance.passPanel.gameObject.SetActive(true);
 		}
 	}
 
@@ -178,7 +178,7 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 		}
 		else
 		{
-			XR_MainPanel.Instance.revivePanel.gameObject.SetActive(value: true);
+			XR_MainPanel.Instance.revivePanel.gameObject.SetActive(true);
 		}
 	}
 

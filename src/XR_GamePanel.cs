@@ -374,16 +374,16 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
     /// </summary>
     public void PlayTweenToBig(Transform tip)
     {
-        TweenExtensions.Play(tip.transform.DOScale(1f, 0.5f).SetEase(Ease.InOutCirc).OnComplete(() => {
+        tip.transform.DOScale(1f, 0.5f).SetEase(Ease.InOutCirc).OnComplete(() => {
             PlayTweenToSmall(tip);
-        }));
+        }).Play();
     }
     public void PlayTweenToSmall(Transform tip)
     {
-        TweenExtensions.Play(tip.transform.DOScale(1.2f, 0.5f).SetEase(Ease.InOutCirc).OnComplete(() =>
+        tip.transform.DOScale(1.2f, 0.5f).SetEase(Ease.InOutCirc).OnComplete(() =>
         {
             tip.gameObject.SetActive(false);
-        }));
+        }).Play();
     }
 
     protected override void Init()

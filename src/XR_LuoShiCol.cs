@@ -19,7 +19,7 @@ public class XR_LuoShiCol : MonoBehaviour
 			collision.gameObject.GetComponent<EnemyCol>().BeAttack();
 			// VelocityChange ignores mass, so every enemy gets the same push against this rock's
 			// right axis.
-			collision.gameObject.GetComponent<Rigidbody>().AddForce(base.transform.right * -200f, ForceMode.VelocityChange);
+			collision.gameObject.GetComponent<Rigidbody>().AddForce(transform.right * -200f, ForceMode.VelocityChange);
 		}
 	}
 
@@ -31,7 +31,7 @@ public class XR_LuoShiCol : MonoBehaviour
 
 	private void ResetShiTou()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	private void UpdatePos()

@@ -128,7 +128,7 @@ public class XR_PassPanel : MonoBehaviour
     {
         enemyCount = MonoSingleton<XR_MainPanel>.Instance.enemyCount;
         float maxScore = enemyCount * 4;
-        scoreJindu.fillAmount = (float)(MonoSingleton<XR_GamePanel>.Instance.currentScore / maxScore);
+        scoreJindu.fillAmount = MonoSingleton<XR_GamePanel>.Instance.currentScore / maxScore;
         if (MonoSingleton<XR_GamePanel>.Instance.currentScore < enemyCount * 2)
         {
             stars[0].SetActive(true);

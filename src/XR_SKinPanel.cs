@@ -114,7 +114,7 @@ public class XR_SKinPanel : MonoBehaviour
             tipTxt.gameObject.SetActive(true);
             // The tip is reset to the centre on each failed tap, then rises for 1 s and hides.
             tipTxt.localPosition = Vector3.zero;
-            tipTxt.DOLocalMoveY(base.transform.localPosition.y + 5f, 1f).SetEase(Ease.OutCirc).OnComplete(delegate ()
+            tipTxt.DOLocalMoveY(transform.localPosition.y + 5f, 1f).SetEase(Ease.OutCirc).OnComplete(delegate ()
             {
                 tipTxt.gameObject.SetActive(false);
             });
