@@ -48,7 +48,7 @@ public class EnemyDirectTipCol : MonoBehaviour
             if (direction > 1) direction = 1f;
             if (direction < -1) direction = -1f;
             // acos里是弧度 1弧度=57.29578度
-            direction = Mathf.Acos(direction) * 57.29578f;
+            direction = Mathf.Acos(direction) * Mathf.Rad2Deg;
             // The sign of the cross product's y tells left from right, since the angle from Acos
             // alone is 0 to 180.
             _img.rotation = Quaternion.Euler(new Vector3(0, 0,(direction) * (u.y > 0 ? 1 : -1)+90));
@@ -71,7 +71,7 @@ public class EnemyDirectTipCol : MonoBehaviour
             {
                 //同边一角的tan值
                 direction_new = 90 - direction;
-                float tan = Mathf.Tan(Mathf.PI / 180 * direction_new);
+                float tan = Mathf.Tan(Mathf.Deg2Rad * direction_new);
                 // Where the ray meets the top edge; if that x lies within ±a the arrow sits on the
                 // top or bottom edge, otherwise on a side edge.
                 result.x = b / tan;

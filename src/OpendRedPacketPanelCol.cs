@@ -59,7 +59,7 @@ public class OpendRedPacketPanelCol : MonoBehaviour {
             }
           
         }
-         else if(money2>= 18 && money2 < 19.5)
+         else if(money2>= 18 && money2 < Const.Instance.maxMoney)
         {
            
             money_Get = 0.01f;
@@ -68,7 +68,7 @@ public class OpendRedPacketPanelCol : MonoBehaviour {
         data.allMoney += money_Get;
 
         //关闭打开红包
-        if (data.allMoney >= 19.5)
+        if (data.allMoney >= Const.Instance.maxMoney)
         {
             data.isOpenRedPacket = false;
         }

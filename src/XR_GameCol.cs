@@ -115,11 +115,11 @@ public class XR_GameCol : MonoSingleton<XR_GameCol>
 			Gold2 = GameObject.FindGameObjectWithTag("Gold2");
 			Gold3 = GameObject.FindGameObjectWithTag("Gold3");
 		}
-		// Only formations with piShu 0 spawn at load; later waves are spawned when earlier ones
+		// Only formations with piShu diyi spawn at load; later waves are spawned when earlier ones
 		// are cleared.
 		foreach (GameObject boShuObj in BoShu1)
 		{
-			if (boShuObj.GetComponent<XR_ZhenXingCol>().piShu == 0)
+			if (boShuObj.GetComponent<XR_ZhenXingCol>().piShu == PiShu.diyi)
 			{
 				boShuObj.GetComponent<XR_ZhenXingCol>().CreateEnemy();
 			}
