@@ -31,7 +31,7 @@ public class CubeSelect : MonoBehaviour {
 		if ( gesture.pickedObject != null && gesture.pickedObject.name == "Cube"){
 
 			// The previous cube is recoloured first, so at most one cube is red.
-			ResteColor();
+			ResetColor();
 			cube = gesture.pickedObject;
 			cube.GetComponent<Renderer>().material.color = Color.red;
 
@@ -39,7 +39,7 @@ public class CubeSelect : MonoBehaviour {
 	}
 
 
-	private void ResteColor(){
+	private void ResetColor(){
         if (cube != null)
         {
             // Reading .material gives each renderer its own material copy, so only this cube

@@ -12,7 +12,7 @@ public class EnemyCol : MonoBehaviour
 {
 	public EnemyKind enemyKind;
 
-	public EnemyStatus currentStatu;
+	public EnemyStatus currentStatus;
 
 	public int Pishu;
 
@@ -28,7 +28,7 @@ public class EnemyCol : MonoBehaviour
 
 	private Transform enemyPaoDan;
 
-	private float ti;
+	private float lastHitTime;
 
 	private void Start()
 	{
@@ -46,7 +46,7 @@ public class EnemyCol : MonoBehaviour
 			if (XR_GameCol.Instance.isPlaying)
 			{
 				player = XR_GameCol.Instance.Player;
-				switch (currentStatu)
+				switch (currentStatus)
 				{
 				case EnemyStatus.idle:
 					// Distance is measured on each tick, idle or walking; a walking enemy more than
@@ -55,7 +55,7 @@ public class EnemyCol : MonoBehaviour
 					if (distance <= 40f)
 					{
 						anima.SetBool("isMove", true);
-						currentStatu = EnemyStatus.walk;
+						currentStatus = EnemyStatus.walk;
 						agent.enabled = true;
 					}
 					break;
@@ -68,7 +68,7 @@ public class EnemyCol : MonoBehaviour
 					if (distance > 40f)
 					{
 						anima.SetBool("isMove", false);
-						currentStatu = EnemyStatus.idle;
+						currentStatus = EnemyStatus.idle;
 						agent.enabled = false;
 					}
 					else
@@ -86,7 +86,7 @@ public class EnemyCol : MonoBehaviour
 	{
 		// Falling below y = -0.3 counts as a death; the status check stops this from firing again
 		// each frame.
-		if (transform.position.y < -0.3f && currentStatu != EnemyStatus.death)
+		if (transform.position.y < -0.3f && currentStatus != EnemyStatus.death)
 		{
 			EnemyDie();
 		}
@@ -98,7 +98,7 @@ public class EnemyCol : MonoBehaviour
 	/// </summary>
 	public void InitEnemyInfo()
 	{
-		currentStatu = EnemyStatus.idle;
+		currentStatus = EnemyStatus.idle;
 		agent.enabled = false;
 		GetComponent<Rigidbody>().Sleep();
 		if (enemyKind == EnemyKind.enemy3)
@@ -116,7 +116,7 @@ public class EnemyCol : MonoBehaviour
 	private void EnemyFire()
 	{
 		// Shoots only while walking, so idle, knocked-down and dead enemies hold fire.
-		if (XR_GameCol.Instance.isPlaying && currentStatu == EnemyStatus.walk)
+		if (XR_GameCol.Instance.isPlaying && currentStatus == EnemyStatus.walk)
 		{
 			enemyPaoDan = PoolManager.Pools["ObjPool"].Spawn("EnemyPaoDan");
 			enemyPaoDan.SetParent(XR_GameCol.Instance.Player.transform.parent);
@@ -141,7 +141,7 @@ public class EnemyCol : MonoBehaviour
 	{
 		// The one-second gap since the last knockdown stops a fresh contact from restarting the
 		// knockdown at once.
-		if (Time.time - ti > 1f && collision.transform.tag == "Player" && (currentStatu == EnemyStatus.walk || currentStatu == EnemyStatus.idle))
+		if (Time.time - lastHitTime > 1f && collision.transform.tag == "Player" && (currentStatus == EnemyStatus.walk || currentStatus == EnemyStatus.idle))
 		{
 			BeAttack();
 		}
@@ -150,7 +150,7 @@ public class EnemyCol : MonoBehaviour
 	private void OnCollisionStay(Collision collision)
 	{
 		// Stay has no time gate, but the state check skips it while already attacked or dead.
-		if (collision.transform.tag == "Player" && (currentStatu == EnemyStatus.walk || currentStatu == EnemyStatus.idle))
+		if (collision.transform.tag == "Player" && (currentStatus == EnemyStatus.walk || currentStatus == EnemyStatus.idle))
 		{
 			BeAttack();
 		}
@@ -164,9 +164,9 @@ public class EnemyCol : MonoBehaviour
 	{
 		agent.enabled = false;
 		anima.SetBool("isAttackedByMove", true);
-		currentStatu = EnemyStatus.attacked;
+		currentStatus = EnemyStatus.attacked;
 		Invoke("EnemyToWalk", delay);
-		ti = Time.time;
+		lastHitTime = Time.time;
 	}
 
 	private void OnCollisionExit(Collision collision)
@@ -175,7 +175,7 @@ public class EnemyCol : MonoBehaviour
 
 	public void EnemyDie()
 	{
-		currentStatu = EnemyStatus.death;
+		currentStatus = EnemyStatus.death;
 		agent.enabled = false;
 		if (XR_GameCol.Instance.isPlaying)
 		{
@@ -183,17 +183,17 @@ public class EnemyCol : MonoBehaviour
 			// count, so the third chained kill adds 3.
 			if (Time.time - XR_GameCol.Instance.lastTime > 1f)
 			{
-				XR_GamePanel.Instance.temp = 1;
+				XR_GamePanel.Instance.comboCount = 1;
 				XR_GamePanel.Instance.ShowCountTip();
 			}
 			else
 			{
-				XR_GamePanel.Instance.temp++;
+				XR_GamePanel.Instance.comboCount++;
 				XR_GamePanel.Instance.ShowCountTip();
 				XR_GamePanel.Instance.ShowLianJiTip();
 			}
 			XR_GameCol.Instance.lastTime = Time.time;
-			XR_GamePanel.Instance.currentScore += XR_GamePanel.Instance.temp;
+			XR_GamePanel.Instance.currentScore += XR_GamePanel.Instance.comboCount;
 			XR_GamePanel.Instance.CalculateScore();
 			// The rage meter caps at 40. The effect spawns only on the exact step to 40, so it
 			// appears once per fill.
@@ -341,7 +341,7 @@ public class EnemyCol : MonoBehaviour
 
 	private void EnemyToWalk()
 	{
-		if (currentStatu != EnemyStatus.death)
+		if (currentStatus != EnemyStatus.death)
 		{
 			anima.SetBool("isAttackedByMove", false);
 			// The knockdown animation ends first; pathing resumes one second later.
@@ -351,10 +351,10 @@ public class EnemyCol : MonoBehaviour
 
 	private void ZhanLi()
 	{
-		if (currentStatu != EnemyStatus.death)
+		if (currentStatus != EnemyStatus.death)
 		{
 			agent.enabled = true;
-			currentStatu = EnemyStatus.walk;
+			currentStatus = EnemyStatus.walk;
 		}
 	}
 

@@ -68,8 +68,8 @@ public class RedPacketPanelCol : MonoBehaviour {
     }
     void OpenRedPacketClick()
     {
-        lygame.OpenAdResultCallback resultCallback = (isSucces) => {
-            if (!isSucces)
+        lygame.OpenAdResultCallback resultCallback = (isSuccess) => {
+            if (!isSuccess)
             {
                 lygame.LyGames.showToast("暂无视频广告，请稍后再试");
             }

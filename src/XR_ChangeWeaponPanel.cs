@@ -17,7 +17,7 @@ public class XR_ChangeWeaponPanel : MonoBehaviour
     int currentId;
     int index1,index2;
     int currentIndex;
-    int rum;
+    int stepCount;
 
     private void OnEnable()
     {
@@ -89,9 +89,9 @@ public class XR_ChangeWeaponPanel : MonoBehaviour
     {
         AudioManager.Instance.PlaySound(11);
 
-        lygame.OpenAdResultCallback openCallBack = delegate (bool isSucces)
+        lygame.OpenAdResultCallback openCallBack = delegate (bool isSuccess)
         {
-            if (!isSucces)
+            if (!isSuccess)
             {
                 lygame.LyGames.showToast("暂无视频广告，请稍后再试");
             }
@@ -113,9 +113,9 @@ public class XR_ChangeWeaponPanel : MonoBehaviour
         currentIndex = 1;
         // The highlight toggles once per step every 0.2 s; the count, from 10 to 15, decides which
         // weapon it stops on.
-        rum = Random.Range(10, 16);
+        stepCount = Random.Range(10, 16);
       
-            while (currentIndex <= rum)
+            while (currentIndex <= stepCount)
             {
                 currentIndex++;
                 if (currentIndex % 2 == 0)

@@ -87,7 +87,7 @@ public class XR_GameLoder : MonoBehaviour {
         InitRank();
     }
    
-    void LoadNextScence()
+    void LoadNextScene()
     {
         if (gameData.currentLv <= 10)
         {
@@ -97,8 +97,8 @@ public class XR_GameLoder : MonoBehaviour {
         {
             if (gameData.currentLv - 10 > 30)
             {
-                int a = 12+(gameData.currentLv - 10) % 15;
-                SceneManager.LoadScene("LV"+a);
+                int sceneNumber = 12+(gameData.currentLv - 10) % 15;
+                SceneManager.LoadScene("LV"+sceneNumber);
             }
             else
             {
@@ -150,7 +150,7 @@ public class XR_GameLoder : MonoBehaviour {
 
             MonoSingleton<XR_MainPanel>.Instance.HB_Col();
         }
-        Invoke("LoadNextScence", 0.2f);
+        Invoke("LoadNextScene", 0.2f);
     }
 	// Update is called once per frame
 	void Update () {

@@ -44,7 +44,7 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
         data = Singleton<XR_DataManager>.Instance.data;
         coinCountTxt.text = data.coinsCount + "";
         currentScoreTxt.text = currentScore.ToString();
-        temp = 1;
+        comboCount = 1;
         lianjiTip.SetActive(false);
         sizeTip.SetActive(false);
         leadTip.SetActive(false);
@@ -141,7 +141,7 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
         currentScoreTxt.text = currentScore.ToString();
     }
 
-    public int temp = 1;
+    public int comboCount = 1;
     /// <summary>
     /// Levels up to 10 show the first clear message and later levels show the second. Both tips are
     /// hidden again after 2 s.
@@ -206,8 +206,8 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
         AudioManager.Instance.PlaySound(11);
         // While a rewarded ad is open, play is stopped. It restarts in the close callback, with
         // or without a reward.
-        OpenAdResultCallback callback = (isSucces) => {
-            if (!isSucces)
+        OpenAdResultCallback callback = (isSuccess) => {
+            if (!isSuccess)
             {
                 LyGames.showToast("暂无视频广告，请稍后再试");
             }
@@ -254,19 +254,19 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
     public void ShowCountTip()
     {
         // The tip comes from the "UIPool" pool and is moved to the last sibling so it draws over
-        // the other HUD elements. It shows the current temp count.
+        // the other HUD elements. It shows the current combo count.
         tip = PoolManager.Pools["UIPool"].Spawn("countTip");
         tip.SetAsLastSibling();
 
         tip.localPosition = new Vector3(0, 500f, 0);
-        tip.GetChild(1).GetComponent<Text>().text = temp + "";
+        tip.GetChild(1).GetComponent<Text>().text = comboCount + "";
     }
 
     //连击动画提示
     public void ShowLianJiTip()
     {
         lianjiTip.SetActive(true);
-        lianjiTip.transform.GetChild(2).GetComponent<Text>().text = temp.ToString();
+        lianjiTip.transform.GetChild(2).GetComponent<Text>().text = comboCount.ToString();
         PlayTweenToBig(lianjiTip.transform);
     }
 

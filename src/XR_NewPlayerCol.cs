@@ -15,7 +15,7 @@ public class XR_NewPlayerCol : MonoBehaviour
     public PlayerState playerState;
     private Rigidbody rigid;
     public float MoveSpeed;
-    public Vector3 CameraOffect;
+    public Vector3 CameraOffset;
     private Animator animator;
     private Animator tongAnimator;
     public Transform FirePos;
@@ -25,20 +25,20 @@ public class XR_NewPlayerCol : MonoBehaviour
     public GameObject MaxTX;
     private Vector3 v3Chu;
     private Vector3 v3Zhong;
-    private Vector3 offect;
-    private Quaternion ratation;
-    private float offex;
-    private float times;
-    private Vector3 vv;
-    private Vector3 vvv;
+    private Vector3 offset;
+    private Quaternion targetRotation;
+    private float dragDistance;
+    private float lastFireTime;
+    private Vector3 tapOffset;
+    private Vector3 tapDirection;
     private bool isHuaDong;
     private Collider[] colliders;
     private bool isLittle;
     private Transform BangBoom;
     private GameObject paodan;
     private GameObject fireTX;
-    private Vector2 v2;
-    private Vector3 v3;
+    private Vector2 screenPoint;
+    private Vector3 worldPoint;
     private void Start()
     {
         weaponLV = 0;
@@ -47,7 +47,7 @@ public class XR_NewPlayerCol : MonoBehaviour
         animator = GetComponent<Animator>();
         // Camera follow in LateUpdate keeps this same offset, so the player must be placed before
         // Start runs.
-        CameraOffect = transform.position - Camera.main.transform.position;
+        CameraOffset = transform.position - Camera.main.transform.position;
         NuQiPao.SetActive(false);
         WeaponID = gameData.currentWeaponID;
         // Only weapon 3 has the nested barrel animator; the other weapons never use tongAnimator.
@@ -79,17 +79,17 @@ public class XR_NewPlayerCol : MonoBehaviour
                     isHuaDong = false;
 
                     // Faces the player toward the tapped point, mapping screen x/y onto world x/z.
-                    vv = Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
-                    vvv = new Vector3(vv.x, 0, vv.y);
-                    ratation = Quaternion.LookRotation(vvv);
-                    transform.rotation = ratation;
+                    tapOffset = Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
+                    tapDirection = new Vector3(tapOffset.x, 0, tapOffset.y);
+                    targetRotation = Quaternion.LookRotation(tapDirection);
+                    transform.rotation = targetRotation;
 
                     MoveSpeed = 0;
                     v3Chu = Input.mousePosition;
 
-                    // Shared 0.8 s cooldown with the release shot; times is stamped only when a
-                    // shot actually fires.
-                    if (Time.time - times > 0.8f)
+                    // Shared 0.8 s cooldown with the release shot; lastFireTime is stamped only
+                    // when a shot actually fires.
+                    if (Time.time - lastFireTime > 0.8f)
                     {
                         // On press only weapon 1 fires; weapons 2 and 3 fire on release alone.
                         if (gameData.currentWeaponID == 1)
@@ -103,7 +103,7 @@ public class XR_NewPlayerCol : MonoBehaviour
                             {
                                 LittleAttack();
                             }
-                            times = Time.time;
+                            lastFireTime = Time.time;
                         }
 
                     }
@@ -118,35 +118,35 @@ public class XR_NewPlayerCol : MonoBehaviour
                 {
                     //点击说明
                     v3Zhong = Input.mousePosition;
-                    offect = v3Zhong - v3Chu;
-                    offect = new Vector3(offect.x, 0, offect.y);
-                    offex = Vector3.Distance(v3Zhong, v3Chu);
+                    offset = v3Zhong - v3Chu;
+                    offset = new Vector3(offset.x, 0, offset.y);
+                    dragDistance = Vector3.Distance(v3Zhong, v3Chu);
                     // The turn target and the drag anchor update every second frame, so the
                     // direction is taken over two frames of finger travel.
                     if (Time.frameCount % 2 == 0)
                     {
                         // LookRotation of a zero vector is invalid, so the previous target is kept
                         // when the finger has not moved.
-                        if (offect == Vector3.zero)
+                        if (offset == Vector3.zero)
                         {
 
                         }
                         else
                         {
-                            ratation = Quaternion.LookRotation(offect);
+                            targetRotation = Quaternion.LookRotation(offset);
                         }
                         v3Chu = v3Zhong;
                     }
                     // A movement of 5 pixels or less keeps the heading, so small jitters do not
                     // turn the player.
-                    if (offex > 5)
+                    if (dragDistance > 5)
                     {
-                        transform.rotation = Quaternion.Lerp(transform.rotation, ratation, 0.12f);
+                        transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.12f);
                     }
 
                     // Once the finger moves more than 1 pixel, the player walks at speed 6 until
                     // release, even if the finger then stops.
-                    if (offex > 1)
+                    if (dragDistance > 1)
                     {
                         isHuaDong = true;
                     }
@@ -160,7 +160,7 @@ public class XR_NewPlayerCol : MonoBehaviour
                 {
                     MoveSpeed = 0;
 
-                    if (Time.time - times > 0.8f)
+                    if (Time.time - lastFireTime > 0.8f)
                     {
                         if (MonoSingleton<XR_GameCol>.Instance.XuLiValue == 40)
                         {
@@ -170,7 +170,7 @@ public class XR_NewPlayerCol : MonoBehaviour
                         {
                             LittleAttack();
                         }
-                        times = Time.time;
+                        lastFireTime = Time.time;
 
                     }
                     //第一关,
@@ -215,7 +215,7 @@ public class XR_NewPlayerCol : MonoBehaviour
         if (MonoSingleton<XR_GameCol>.Instance.isPlaying&&!MonoSingleton<XR_GameCol>.Instance.isDaZhao)
         {
             // Eases 5% of the way each frame toward the player minus the offset taken at Start.
-            Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, transform.position - CameraOffect, 0.05f);
+            Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, transform.position - CameraOffset, 0.05f);
         }
 
     }
@@ -281,23 +281,23 @@ public class XR_NewPlayerCol : MonoBehaviour
         {
             if (a.gameObject.tag == "Enemy")
             {
-                var dd = a.transform.position - transform.position;
-                var rr = Vector3.Dot(dd, transform.forward.normalized);
-                if(rr>1&&rr<=6)
+                var toEnemy = a.transform.position - transform.position;
+                var forwardDistance = Vector3.Dot(toEnemy, transform.forward.normalized);
+                if(forwardDistance>1&&forwardDistance<=6)
                 {
-                    var rrr = Vector3.Dot(dd, transform.right.normalized);
-                    float offecttt = 1;
+                    var sideDistance = Vector3.Dot(toEnemy, transform.right.normalized);
+                    float widthFactor = 1;
                     // Weapon level widens the hit band: level 2 gives 1 + 2/10 = 1.2, so 3.5 * 1.2
                     // = 4.2 on each side.
                     if (weaponLV > 0)
                     {
-                        offecttt = 1 + weaponLV / 10f;
+                        widthFactor = 1 + weaponLV / 10f;
                     }
                     else
                     {
-                        offecttt = 1;
+                        widthFactor = 1;
                     }
-                    if (Mathf.Abs(rrr) <= 3.5f*offecttt)
+                    if (Mathf.Abs(sideDistance) <= 3.5f*widthFactor)
                     {
                         a.GetComponent<EnemyCol>().BeAttack(2.2f);
                         a.transform.GetComponent<Rigidbody>().AddForce(transform.forward * 80, ForceMode.Impulse);
@@ -317,7 +317,7 @@ public class XR_NewPlayerCol : MonoBehaviour
         MonoSingleton<XR_GameCol>.Instance.XuLiValue = 0;
         MonoSingleton<XR_GameCol>.Instance.isDaZhao = true;
         CameraLaShen();
-        List<GameObject> obgs = new List<GameObject>();
+        List<GameObject> farEnemies = new List<GameObject>();
 
         AudioManager.Instance.PlaySound(21);
 
@@ -327,21 +327,21 @@ public class XR_NewPlayerCol : MonoBehaviour
         {
             if (a.gameObject.tag == "Enemy")
             {
-                var dd = a.transform.position - transform.position;
-                var rr = Vector3.Dot(dd, transform.forward.normalized);
-                if (rr > 1 && rr <= 20)
+                var toEnemy = a.transform.position - transform.position;
+                var forwardDistance = Vector3.Dot(toEnemy, transform.forward.normalized);
+                if (forwardDistance > 1 && forwardDistance <= 20)
                 {
-                    var rrr = Vector3.Dot(dd, transform.right.normalized);
-                    if (Mathf.Abs(rrr) <= 4.55f)
+                    var sideDistance = Vector3.Dot(toEnemy, transform.right.normalized);
+                    if (Mathf.Abs(sideDistance) <= 4.55f)
                     {
-                        if (rr <= 11)
+                        if (forwardDistance <= 11)
                         {
                             a.GetComponent<EnemyCol>().BeAttack(2.2f);
                             a.transform.GetComponent<Rigidbody>().AddForce(transform.forward * 100, ForceMode.Impulse);
                         }
                         else
                         {
-                            obgs.Add(a.gameObject);
+                            farEnemies.Add(a.gameObject);
                         }
                     }
                 }
@@ -351,16 +351,16 @@ public class XR_NewPlayerCol : MonoBehaviour
         // the list.
         MonoSingleton<TimersManager>.Instance.SetTimer(gameObject, 0.08f, () =>
           {
-              foreach (var ob in obgs)
+              foreach (var ob in farEnemies)
               {
                   ob.GetComponent<EnemyCol>().BeAttack(2.2f);
                   ob.transform.GetComponent<Rigidbody>().AddForce(transform.forward * 100, ForceMode.Impulse);
               }
           });
         // Clears the special-attack flag after 0.5 s so the camera follows the player again.
-        Invoke("Delaty", 0.5f);
+        Invoke("EndDaZhao", 0.5f);
     }
-    private void Delaty()
+    private void EndDaZhao()
     {
         MonoSingleton<XR_GameCol>.Instance.isDaZhao = false;
     }
@@ -391,7 +391,7 @@ public class XR_NewPlayerCol : MonoBehaviour
             AudioManager.Instance.PlaySound(9);
             MonoSingleton<XR_GameCol>.Instance.isDaZhao = true;
             CameraLaShen();
-            Invoke("Delaty", 0.5f);
+            Invoke("EndDaZhao", 0.5f);
             NuQiPao.SetActive(false);
             MonoSingleton<XR_GameCol>.Instance.XuLiValue = 0;
             BangBoom = PoolManager.Pools["ObjPool"].Spawn("BangBoomBig");
@@ -572,12 +572,12 @@ public class XR_NewPlayerCol : MonoBehaviour
             tran.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
 
             Transform imgjinbi = PoolManager.Pools["Pool"].Spawn("imgJinBi");
-            v2 = Camera.main.WorldToScreenPoint(other.transform.position);
+            screenPoint = Camera.main.WorldToScreenPoint(other.transform.position);
             // Puts the coin icon at the screen point of the pickup in UI-camera space; if the
             // mapping fails, it keeps its pooled position.
-            if (RectTransformUtility.ScreenPointToWorldPointInRectangle(imgjinbi.GetComponent<RectTransform>(), v2, MonoSingleton<XR_GamePanel>.Instance.UICamera, out v3))
+            if (RectTransformUtility.ScreenPointToWorldPointInRectangle(imgjinbi.GetComponent<RectTransform>(), screenPoint, MonoSingleton<XR_GamePanel>.Instance.UICamera, out worldPoint))
             {
-                imgjinbi.transform.position = v3;
+                imgjinbi.transform.position = worldPoint;
             }
             Destroy(other.gameObject);
             imgjinbi.transform.DOMove(MonoSingleton<XR_GamePanel>.Instance.coinCountTxt.transform.position, 1).OnComplete(() => {

@@ -47,16 +47,16 @@ public class XR_PaoDanCol : MonoBehaviour
             BoomTX = PoolManager.Pools["ObjPool"].Spawn("Boom");
             BoomTX.transform.position = transform.position;
             colliders = Physics.OverlapSphere(transform.position, 9);
-            int offect = 0;
+            int force = 0;
             // The blast force rises from 100 to 150 when more than 20 colliders are inside radius
             // 9, and that count includes colliders that are not enemies.
             if (colliders.Length > 20)
             {
-                offect = 150;
+                force = 150;
             }
             else
             {
-                offect = 100;
+                force = 100;
             }
 
             foreach(var a in colliders)
@@ -64,7 +64,7 @@ public class XR_PaoDanCol : MonoBehaviour
                 if(a.tag=="Enemy")
                 {
                     a.GetComponent<EnemyCol>().BeAttack(2.2f);
-                    a.GetComponent<Rigidbody>().AddExplosionForce(offect, transform.position, 8,0, ForceMode.Impulse);
+                    a.GetComponent<Rigidbody>().AddExplosionForce(force, transform.position, 8,0, ForceMode.Impulse);
                 }
             }
             transform.SetParent(PoolManager.Pools["ObjPool"].transform);

@@ -162,8 +162,8 @@ public class XR_PassPanel : MonoBehaviour
     void GetCoinByAds()
     {
         AudioManager.Instance.PlaySound(11);
-        OpenAdResultCallback callback = (isSucces) => {
-            if (!isSucces)
+        OpenAdResultCallback callback = (isSuccess) => {
+            if (!isSuccess)
             {
                 LyGames.showToast("暂无视频广告，请稍后再试");
             }
@@ -212,8 +212,8 @@ public class XR_PassPanel : MonoBehaviour
         {
             if ((data.currentLv - 10) > 30)
             {
-                int currentLV = 12 + (data.currentLv - 10) % 15;
-                SceneManager.LoadScene("LV" + currentLV);
+                int sceneNumber = 12 + (data.currentLv - 10) % 15;
+                SceneManager.LoadScene("LV" + sceneNumber);
             }
             else
             {

@@ -45,8 +45,8 @@ public class XR_PausePanel : MonoBehaviour
 
                 if (gameData.currentLv - 10 > 30)
                 {
-                    int a = 12 + (gameData.currentLv - 10) % 15;
-                    SceneManager.LoadScene("LV" + a);
+                    int sceneNumber = 12 + (gameData.currentLv - 10) % 15;
+                    SceneManager.LoadScene("LV" + sceneNumber);
                 }
                 else
                 {
@@ -80,8 +80,8 @@ public class XR_PausePanel : MonoBehaviour
 
                 if (gameData.currentLv - 10 > 30)
                 {
-                    int a = 12 + (gameData.currentLv - 10) % 15;
-                    SceneManager.LoadScene("LV" + a);
+                    int sceneNumber = 12 + (gameData.currentLv - 10) % 15;
+                    SceneManager.LoadScene("LV" + sceneNumber);
                 }
                 else
                 {

@@ -16,15 +16,15 @@ public class XR_PlayerCol : MonoBehaviour
     public GameObject guntong;
     public Animator tongAnimator;
     public GameObject ChildGunTong;
-    public Vector3 CameraOffect;
+    public Vector3 CameraOffset;
     public float MoveSpeed = 1;
     Animator animator;
 
     Vector3 v3Chu;   //最开始的位置
     Vector3 v3Zhong; //拉动圆点上的点
-    Vector3 offect;  //两点间相差量
-    Quaternion ratation; //角度
-    float offex;  //滑动差的绝对值
+    Vector3 offset;  //两点间相差量
+    Quaternion targetRotation; //角度
+    float dragDistance;  //滑动差的绝对值
     Collider[] colliders;
 
     void Start()
@@ -34,7 +34,7 @@ public class XR_PlayerCol : MonoBehaviour
         animator = GetComponent<Animator>();
         // Captured once at start; LateUpdate keeps the camera at player minus this offset, so
         // moving the camera before Start shifts the framing for the whole run.
-        CameraOffect = transform.position - Camera.main.transform.position;
+        CameraOffset = transform.position - Camera.main.transform.position;
     }
 
     /// <summary>
@@ -73,23 +73,23 @@ public class XR_PlayerCol : MonoBehaviour
         if (MonoSingleton<XR_GameCol>.Instance.isPlaying && playerState == PlayerState.walk){
             if (Input.GetMouseButton(0)){
                 v3Zhong = Input.mousePosition;
-                offect = v3Zhong - v3Chu;
+                offset = v3Zhong - v3Chu;
                 // Screen drag (x, y) is mapped onto the ground plane (x, z) so a swipe up moves
                 // the player forward in world space.
-                offect = new Vector3(offect.x, 0, offect.y);
-                offex = Vector3.Distance(v3Zhong, v3Chu); //取出绝对值
+                offset = new Vector3(offset.x, 0, offset.y);
+                dragDistance = Vector3.Distance(v3Zhong, v3Chu); //取出绝对值
                 // Below 10 pixels the previous rotation is kept, so a tiny jitter does not snap
                 // the facing; LookRotation of a near-zero vector would be unstable.
-                if (offex > 10)
-                    ratation = Quaternion.LookRotation(offect);
-                if (offex > 5){
+                if (dragDistance > 10)
+                    targetRotation = Quaternion.LookRotation(offset);
+                if (dragDistance > 5){
                     // Speed is half the per-frame drag in pixels, capped at 5; e.g. a 6-pixel drag
                     // gives 3, a 20-pixel drag gives 5. Drags of 5 pixels or less leave the last
                     // speed unchanged.
-                    MoveSpeed = offex * 0.5f;
+                    MoveSpeed = dragDistance * 0.5f;
                     MoveSpeed = Mathf.Clamp(MoveSpeed, 0, 5);
                 }
-                transform.rotation = Quaternion.Lerp(transform.rotation, ratation, 0.08f);
+                transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.08f);
                 // The anchor moves to the current point each frame, so speed follows drag
                 // velocity, not total distance from the first touch.
                 v3Chu = v3Zhong;
@@ -110,7 +110,7 @@ public class XR_PlayerCol : MonoBehaviour
         // The camera stops following during the long blast so the pull-back tween in
         // CameraAnimator is not overwritten.
         if (MonoSingleton<XR_GameCol>.Instance.isPlaying && !MonoSingleton<XR_GameCol>.Instance.isDaZhao){
-            Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, transform.position - CameraOffect, 0.05f);
+            Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, transform.position - CameraOffset, 0.05f);
         }
     }
 
@@ -124,11 +124,11 @@ public class XR_PlayerCol : MonoBehaviour
         colliders = Physics.OverlapSphere(transform.position, 6);
         foreach (var obj in colliders){
             if (obj.gameObject.tag == "Enemy"){
-                Vector3 dirtion = obj.transform.position - transform.position;
+                Vector3 direction = obj.transform.position - transform.position;
                 //计算目标到玩家前方的距离
-                float dic2 = Vector3.Dot(dirtion, transform.forward.normalized);
-                if (dic2 > 1 && dic2 <= 5.2f){
-                    if (Mathf.Abs(Vector3.Dot(dirtion, transform.right.normalized)) <= 4){
+                float forwardDistance = Vector3.Dot(direction, transform.forward.normalized);
+                if (forwardDistance > 1 && forwardDistance <= 5.2f){
+                    if (Mathf.Abs(Vector3.Dot(direction, transform.right.normalized)) <= 4){
                         obj.GetComponent<EnemyCol>().BeAttack(2.2f);
                         obj.transform.GetComponent<Rigidbody>().AddForce(transform.forward * 60, ForceMode.VelocityChange);
                     }
@@ -142,28 +142,28 @@ public class XR_PlayerCol : MonoBehaviour
     /// </summary>
     void TanChang()
     {
-        // Set before the camera tween so LateUpdate stops following right away; Delaty clears it
+        // Set before the camera tween so LateUpdate stops following right away; EndDaZhao clears it
         // after 0.5 s.
         MonoSingleton<XR_GameCol>.Instance.isDaZhao = true;
         CameraAnimator();
-        List<GameObject> obgs = new List<GameObject>();
+        List<GameObject> farEnemies = new List<GameObject>();
         tongAnimator.SetTrigger("TanChang");
         colliders = Physics.OverlapSphere(transform.position, 20);
         foreach (var obj in colliders){
             if (obj.gameObject.tag == "Enemy"){
-                Vector3 dirtion = obj.transform.position - transform.position;
+                Vector3 direction = obj.transform.position - transform.position;
                 //计算目标到玩家前方的距离
-                float dic2 = Vector3.Dot(dirtion, transform.forward.normalized);
-                if (dic2 > 1 && dic2 <= 20){
-                    if (Mathf.Abs(Vector3.Dot(dirtion, transform.right.normalized)) <= 4){
-                        if (dic2 <= 11)
+                float forwardDistance = Vector3.Dot(direction, transform.forward.normalized);
+                if (forwardDistance > 1 && forwardDistance <= 20){
+                    if (Mathf.Abs(Vector3.Dot(direction, transform.right.normalized)) <= 4){
+                        if (forwardDistance <= 11)
                         {
                             obj.GetComponent<EnemyCol>().BeAttack(2.2f);
                             obj.transform.GetComponent<Rigidbody>().AddForce(transform.forward * 100, ForceMode.VelocityChange);
                         }
                         else
                         {
-                            obgs.Add(obj.gameObject);
+                            farEnemies.Add(obj.gameObject);
                         }
                     }
                 }
@@ -173,15 +173,15 @@ public class XR_PlayerCol : MonoBehaviour
         // 0.08 s changes the push direction.
         TimersManager.Instance.SetTimer(gameObject, 0.08f, () =>
         {
-            if (obgs.Count > 0){
-                foreach (var k in obgs){
+            if (farEnemies.Count > 0){
+                foreach (var k in farEnemies){
                     k.GetComponent<EnemyCol>().BeAttack(2.2f);
                     k.transform.GetComponent<Rigidbody>().AddForce(transform.forward * 100, ForceMode.VelocityChange);
                     Debug.Log("进入攻击范围" );
                 }
             }
         }); 
-        Invoke("Delaty", 0.5f);
+        Invoke("EndDaZhao", 0.5f);
     }
 
     void CameraAnimator(){
@@ -192,7 +192,7 @@ public class XR_PlayerCol : MonoBehaviour
         });
     }
 
-    void Delaty(){
+    void EndDaZhao(){
         MonoSingleton<XR_GameCol>.Instance.isDaZhao = false;
     }
 

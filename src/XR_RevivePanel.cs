@@ -60,14 +60,14 @@ public class XR_RevivePanel : MonoBehaviour
     private void ReviveGameByAds()
     {
         AudioManager.Instance.PlaySound(11, 1);
-        OpenAdResultCallback openAdCointBack = (bool isSucces) =>
+        OpenAdResultCallback openAdCallback = (bool isSuccess) =>
         {
-            if (!isSucces)
+            if (!isSuccess)
             {
                 LyGames.showToast("暂无视频广告，请稍后再试");
             }
         };
-        OnAdCloseCallback closeAdCointBack = (bool isReward) =>
+        OnAdCloseCallback closeAdCallback = (bool isReward) =>
         {
             if (isReward)
             {
@@ -76,7 +76,7 @@ public class XR_RevivePanel : MonoBehaviour
                 MonoSingleton<XR_GameCol>.Instance.ReviveEnd();
             }
         };
-        BelvoLor.openAd(Singleton<Const>.Instance.AdList[CAdspot.VideoReviveAds], openAdCointBack, closeAdCointBack);
+        BelvoLor.openAd(Singleton<Const>.Instance.AdList[CAdspot.VideoReviveAds], openAdCallback, closeAdCallback);
     }
     private void GiveUpToRevive()
     {
@@ -96,8 +96,8 @@ public class XR_RevivePanel : MonoBehaviour
         {
             if (data.currentLv - 10 > 30)
             {
-                int a = 12 + (data.currentLv - 10) % 15;
-                SceneManager.LoadScene("LV" + a);
+                int sceneNumber = 12 + (data.currentLv - 10) % 15;
+                SceneManager.LoadScene("LV" + sceneNumber);
             }
             else
             {

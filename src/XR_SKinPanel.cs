@@ -143,14 +143,14 @@ public class XR_SKinPanel : MonoBehaviour
     private void TrySkinByAds()
     {
         AudioManager.Instance.PlaySound(11, 1);
-        OpenAdResultCallback openAdCointBack = (bool isSucces) =>
+        OpenAdResultCallback openAdCallback = (bool isSuccess) =>
         {
-            if (!isSucces)
+            if (!isSuccess)
             {
                 LyGames.showToast("暂无视频广告，请稍后再试");
             }
         };
-        OnAdCloseCallback closeAdCointBack = (bool isReward) =>
+        OnAdCloseCallback closeAdCallback = (bool isReward) =>
         {
             if (isReward)
             {
@@ -167,6 +167,6 @@ public class XR_SKinPanel : MonoBehaviour
                 });
             }
         };
-        BelvoLor.openAd(Singleton<Const>.Instance.AdList[CAdspot.VideoGiftAds], openAdCointBack, closeAdCointBack);
+        BelvoLor.openAd(Singleton<Const>.Instance.AdList[CAdspot.VideoGiftAds], openAdCallback, closeAdCallback);
     }
 }

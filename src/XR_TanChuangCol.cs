@@ -19,10 +19,10 @@ public class XR_TanChuangCol : MonoBehaviour
     /// </summary>
     public void HuiShou()
     {
-        Invoke("UpdateEnemy", 1);
+        Invoke("RestoreTrigger", 1);
     }
 
-    void UpdateEnemy()
+    void RestoreTrigger()
     {
         GetComponent<BoxCollider>().isTrigger = true;
         isAttack = false;

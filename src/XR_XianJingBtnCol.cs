@@ -53,12 +53,12 @@ public class XR_XianJingBtnCol : MonoBehaviour
                     default:
                         break;
                 }
-                Invoke("UpsetBool", 3);
+                Invoke("ResetAttack", 3);
             }
         }
     }
 
-    void UpsetBool()
+    void ResetAttack()
     {
         isAttack = false;
     }

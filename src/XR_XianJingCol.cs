@@ -35,19 +35,19 @@ public class XR_XianJingCol : MonoBehaviour
                             item.GetComponent<Rigidbody>().AddForce(transform.GetChild(2).right * -50,ForceMode.VelocityChange);
                         }
                     }
-                    Invoke("UpdateBool", 0.3f);
+                    Invoke("ResetAttack", 0.3f);
                     break;
                 case XianJing.Shitou:
                     colliders = Physics.OverlapSphere(transform.position, 15);
                     foreach (var item in colliders){
-                        if (item.CompareTag("Enemy") && item.GetComponent<EnemyCol>().currentStatu != EnemyStatus.death){
+                        if (item.CompareTag("Enemy") && item.GetComponent<EnemyCol>().currentStatus != EnemyStatus.death){
                             // Rock stun: pathfinding is switched off and living enemies within 15
                             // units are marked attacked; UpdateEnemy restores them after 2 s.
                             item.GetComponent<NavMeshAgent>().enabled = false;
-                            item.GetComponent<EnemyCol>().currentStatu = EnemyStatus.attacked;
+                            item.GetComponent<EnemyCol>().currentStatus = EnemyStatus.attacked;
                         }
                     }
-                    Invoke("UpdateBool", 3);
+                    Invoke("ResetAttack", 3);
                     Invoke("UpdateEnemy", 2);
                     break;
                 case XianJing.Tanchuang:
@@ -58,7 +58,7 @@ public class XR_XianJingCol : MonoBehaviour
                             item.GetComponent<Rigidbody>().AddForce(transform.GetChild(1).right * -3,ForceMode.VelocityChange);
                         }
                     }
-                    Invoke("UpdateBool", 1);
+                    Invoke("ResetAttack", 1);
                     break;
                 default:
                     break;
@@ -72,15 +72,15 @@ public class XR_XianJingCol : MonoBehaviour
         foreach (var item in colliders){
             if (item.CompareTag("Enemy")){
                 item.GetComponent<NavMeshAgent>().enabled = true;
-                if (item.GetComponent<EnemyCol>().currentStatu != EnemyStatus.death)
+                if (item.GetComponent<EnemyCol>().currentStatus != EnemyStatus.death)
                 {
-                    item.GetComponent<EnemyCol>().currentStatu = EnemyStatus.walk;
+                    item.GetComponent<EnemyCol>().currentStatus = EnemyStatus.walk;
                 }
             }
         }
     }
 
-    void UpdateBool()
+    void ResetAttack()
     {
         isAttack = false;
     }

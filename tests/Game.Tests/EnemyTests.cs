@@ -13,18 +13,18 @@ public class EnemyTests
     {
         Harness.Play(d => d.currentLv = 2);
         Harness.Run("wait 1");
-        Assert.Equal(EnemyStatus.walk, Enemy(1).currentStatu);
+        Assert.Equal(EnemyStatus.walk, Enemy(1).currentStatus);
         Assert.True(Enemy(1).GetComponent<NavMeshAgent>().enabled);
         Harness.Run("wait 1");
         Assert.True(Enemy(1).transform.position.z < 10);
 
         Enemy(1).BeAttack();
-        Assert.Equal(EnemyStatus.attacked, Enemy(1).currentStatu);
+        Assert.Equal(EnemyStatus.attacked, Enemy(1).currentStatus);
         Harness.Run("wait 3");
-        Assert.Equal(EnemyStatus.attacked, Enemy(1).currentStatu);
+        Assert.Equal(EnemyStatus.attacked, Enemy(1).currentStatus);
         Assert.Equal("bool isAttackedByMove=False", Enemy(1).GetComponent<Animator>().calls.Last());
         Harness.Run("wait 0.3");
-        Assert.Equal(EnemyStatus.walk, Enemy(1).currentStatu);
+        Assert.Equal(EnemyStatus.walk, Enemy(1).currentStatus);
     }
 
     [Fact]
@@ -78,11 +78,11 @@ public class EnemyTests
         Harness.Game.XuLiValue = 38;
         Play.KnockOff(enemies[0]);
         Harness.Run("wait 0.35");
-        Assert.Equal(EnemyStatus.death, enemies[0].GetComponent<EnemyCol>().currentStatu);
-        Assert.Equal(1, hud.temp);
+        Assert.Equal(EnemyStatus.death, enemies[0].GetComponent<EnemyCol>().currentStatus);
+        Assert.Equal(1, hud.comboCount);
         Play.KnockOff(enemies[1]);
         Harness.Run("wait 0.35");
-        Assert.Equal(2, hud.temp);
+        Assert.Equal(2, hud.comboCount);
         Assert.Equal("3", hud.currentScoreTxt.text);
         Assert.True(hud.lianjiTip.activeSelf);
         Assert.Equal(2, PoolManager.Pools["UIPool"].transform.childCount);
@@ -93,7 +93,7 @@ public class EnemyTests
         Harness.Run("wait 0.8");
         Play.KnockOff(enemies[2]);
         Harness.Run("wait 0.35");
-        Assert.Equal(1, hud.temp);
+        Assert.Equal(1, hud.comboCount);
         Assert.Equal("4", hud.currentScoreTxt.text);
         Assert.Equal(40, Harness.Game.XuLiValue);
     }

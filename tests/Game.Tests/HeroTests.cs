@@ -76,7 +76,7 @@ public class HeroTests
         Play.PlaceEnemies(4);
         Harness.Run("down 540 1200", "up", "wait " + wait);
         var enemy = Harness.Game.enemys1[1];
-        Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatu);
+        Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatus);
         Assert.True(enemy.GetComponent<Rigidbody>().velocity.z > 0);
     }
 

@@ -108,7 +108,7 @@ public class LevelTests
         Harness.Hero.transform.position = new Vector3(4, 0, -1);
         Harness.Run("wait 0.1");
         Assert.Contains("play quantao", ring.GetComponent<Animator>().calls);
-        Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatu);
+        Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatus);
         Assert.Equal(-50, enemy.GetComponent<Rigidbody>().velocity.x, 0);
         Harness.Hero.transform.position = new Vector3(0, 0, -3);
         Harness.Run("wait 0.5");
@@ -130,11 +130,11 @@ public class LevelTests
         Harness.Hero.transform.position = new Vector3(-4, 0, -1);
         Harness.Run("wait 0.1");
         Assert.False(GameObject.Find("ShitouTrap/holder"));
-        Assert.Equal(EnemyStatus.attacked, Harness.Game.enemys1[0].GetComponent<EnemyCol>().currentStatu);
+        Assert.Equal(EnemyStatus.attacked, Harness.Game.enemys1[0].GetComponent<EnemyCol>().currentStatus);
         Harness.Run("wait 1.5");
         Assert.True(rock.transform.position.y < 1);
         Harness.Run("wait 0.5");
-        Assert.Equal(EnemyStatus.death, dead.currentStatu);
+        Assert.Equal(EnemyStatus.death, dead.currentStatus);
 
         var board = GameObject.Find("TanchuangTrap/board").GetComponent<BoxCollider>();
         Harness.Hero.transform.position = new Vector3(4, 0, 9);

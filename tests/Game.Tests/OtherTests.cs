@@ -27,7 +27,7 @@ public class OtherTests
         Harness.Run("up");
         Assert.Equal(0, hero.MoveSpeed);
         Assert.Contains("trigger Tan", hero.tongAnimator.calls);
-        Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatu);
+        Assert.Equal(EnemyStatus.attacked, enemy.GetComponent<EnemyCol>().currentStatus);
 
         Harness.Run("down 540 900 1", "up 1", "wait 0.1");
         Assert.Contains("trigger TanChang", hero.tongAnimator.calls);
