@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class XR_CountTipCol : MonoBehaviour
 {
-    DG.Tweening.Tweener tweener;
+    Tweener tweener;
     private void OnEnable()
     {
         transform.localPosition = new Vector3(0, 500, 0);

@@ -230,7 +230,7 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
             // 恢复动作
             MonoSingleton<XR_GameCol>.Instance.isPlaying = true;
         };
-        lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[2], callback, closeCallback);
+        LyAds.openAd(Singleton<Const>.Instance.AdList[2], callback, closeCallback);
     }
 
     public void OpenRoundTip(int currentRound)
@@ -276,7 +276,7 @@ public class XR_GamePanel : MonoSingleton<XR_GamePanel>
         // The interstitial plays only on even levels.
         if (data.currentLv % 2 == 0)
         {
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[8]);
+            LyAds.openAd(Singleton<Const>.Instance.AdList[8]);
         }
     }
 

@@ -582,7 +582,7 @@ public class XR_NewPlayerCol : MonoBehaviour
             Destroy(other.gameObject);
             imgjinbi.transform.DOMove(MonoSingleton<XR_GamePanel>.Instance.coinCountTxt.transform.position, 1).OnComplete(() => {
                 MonoSingleton<XR_GamePanel>.Instance.UpdateCoinInfo();
-                PathologicalGames.PoolManager.Pools["Pool"].Despawn(imgjinbi);
+                PoolManager.Pools["Pool"].Despawn(imgjinbi);
             });
         }
         else if(other.transform.tag=="Box")

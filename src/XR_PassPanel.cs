@@ -178,7 +178,7 @@ public class XR_PassPanel : MonoBehaviour
                 OpenNextGame();
             }
         };
-        lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[0], callback, closeCallback);
+        LyAds.openAd(Singleton<Const>.Instance.AdList[0], callback, closeCallback);
     }
 
     /// <summary>
